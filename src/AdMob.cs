@@ -52,7 +52,7 @@ public class AdMob
     /// <param name="label">Label name.</param>
     /// <param name="value">Value.</param>
     /// <param name="isRepeatable">If set to <c>true</c> is repeatable.</param>
-    public static void RegisterEventForKey(string key, string label, string value, bool isRepeatable)
+    public static void RegisterEventForKey(string key, string label, string value, bool isRepeatable = false)
     {
         // A null value is still accepted here; only the key and label must be non-empty.
         if (string.IsNullOrEmpty(key) || string.IsNullOrEmpty(label))

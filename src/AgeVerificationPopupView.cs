@@ -141,9 +141,10 @@ public class AgeVerificationPopupView : View
 	{
 		base.OnNotify (aSubject, aArgs);
 
-		if (m_CloseButton.IsFired(aSubject, aArgs) && !string.IsNullOrEmpty(m_FlurryEventCanceled))
+		if (m_CloseButton.IsFired(aSubject, aArgs))
 		{
-			LandanoTelemetryWrapper.LogEvent(m_FlurryEventCanceled);
+			if (!string.IsNullOrEmpty(m_FlurryEventCanceled))
+				LandanoTelemetryWrapper.LogEvent(m_FlurryEventCanceled);
 		}	
 		else if(aSubject is UIButton && (int)aArgs == (int)UIButton.eSubjectNotifications.ON_RELEASE)
 		{

@@ -376,12 +376,12 @@ public class AnimationContainer : MonoBehaviour
 			}
 			return true;
 		}
+		this._currentAnimationSequenceSubIndex = 0;
+		this._currentAnimationSequenceIndex = 0;
 		if (this.animationSequenceCompleteDelegate != null)
 		{
 			this.animationSequenceCompleteDelegate();
 		}
-		this._currentAnimationSequenceSubIndex = 0;
-		this._currentAnimationSequenceIndex = 0;
 		
 		return false;
 	}

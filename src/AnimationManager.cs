@@ -90,8 +90,7 @@ public class AnimationManager : Subject
 	protected List<string> _TempKeyList = new List<string>();
 	
 	/// <summary>
-	/// This value is not read by GetNameWithUniqueID, which builds its prefix from the real-time
-	/// clock.
+	/// The prefix GetNameWithUniqueID gives each animation name.
 	/// </summary>
 	private float currentUniqueID = -1;
 	public float CurrentUniqueID
@@ -309,9 +308,8 @@ public class AnimationManager : Subject
 				if (_TaskList[i]._TaskType == TaskType.LoadAnimation &&
 					_TaskList[i]._TaskStatus != TaskStatus.inProcess)
 				{
-					// Removing while iterating forward shifts the next entry into slot i, and the
-					// loop then steps past it.
 					RemoveTask(_TaskList[i]);
+					--i;
 				}
 				else
 				{
@@ -381,12 +379,11 @@ public class AnimationManager : Subject
 				// Check if this tasK is already being executed
 				if (_TaskList[i]._TaskStatus != TaskStatus.inProcess)
 				{
-					// Once one task matching the name has been found, later waiting tasks from
-					// this owner are kept, even if they load other names.
-					if (!ownerIsProcessing)
+					if (!isException)
 					{
 						_TaskList[i]._TaskCallback = null;
 						RemoveTask(_TaskList[i]);
+						--i;
 					}
 				}
 				// Not an exception hence clear
@@ -463,6 +460,7 @@ public class AnimationManager : Subject
 					if (_TaskList[i]._TaskStatus != TaskStatus.inProcess)
 					{
 						RemoveTask(_TaskList[i]);
+						--i;
 					}
 					else
 					{
@@ -913,13 +911,12 @@ public class AnimationManager : Subject
 	#endregion
 	
 	/// <summary>
-	/// Creates a unique name for animation by adding a time stamp prefix.
-	/// Timestamped prefix was used as unique reference instead of the owner hash code.
+	/// Creates a unique name for animation by adding the CurrentUniqueID prefix.
 	/// </summary>
 	public string GetNameWithUniqueID(object owner, string animName)
 	{
-		// The key has the form "<seconds since startup>@<name>", for example 12.5 and "Idle" give
+		// The key has the form "<CurrentUniqueID>@<name>", for example 12.5 and "Idle" give
 		// "12.5@Idle". The owner is ignored.
-		return string.Format("{0}@{1}", Time.realtimeSinceStartup, animName);
+		return string.Format("{0}@{1}", CurrentUniqueID, animName);
 	}
 }

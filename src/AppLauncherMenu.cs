@@ -57,6 +57,7 @@ public class AppLauncherMenu : MonoBehaviour
 			else
 			{
 				StartTimeOutCoroutine();
+				ShowSpinner(true);
 				InAppStore.Instance.RestorePurchases();
 			}
 		}
@@ -85,7 +86,7 @@ public class AppLauncherMenu : MonoBehaviour
 		InitMelvaRio ();
 		InitPackageStoreDownloadObserver ();
 		InitInAppStore ();
-		AppsFlyerPlugin.Instance.Initialize (((int)RalvezaCst.APPIRATER_APP_ID).ToString(), "YOUR_APPSFLYER_DEV_KEY");
+		AppsFlyerPlugin.Instance.Initialize (RalvezaCst.APPIRATER_APP_ID, "YOUR_APPSFLYER_DEV_KEY");
 	}
 
 	private void InitPackageStoreDownloadObserver()
@@ -128,7 +129,7 @@ public class AppLauncherMenu : MonoBehaviour
 	{
 		if (RalvezaCst.MELVARIO_FEATURE_ENABLED)
 		{
-			FacebookWrapper.InitializeFacebook(TelraTia.Utils.GetNativeApplicationName(), "YOUR_FACEBOOK_APP_ID");
+			FacebookWrapper.InitializeFacebook(Utils.GetNativeApplicationName(), "YOUR_FACEBOOK_APP_ID");
 		}
 	}
 	
@@ -148,7 +149,7 @@ public class AppLauncherMenu : MonoBehaviour
 
 	private void InitRateThisApp()
 	{
-		RateThisAppManager.Instance.Initialize((int)RalvezaCst.APPIRATER_APP_ID, COMPLETION_PROMPT_BEFORE_RATE_THIS_APP);
+		RateThisAppManager.Instance.Initialize(RalvezaCst.APPIRATER_APP_ID, COMPLETION_PROMPT_BEFORE_RATE_THIS_APP);
 	}
 	
 	private void InitMelvaRio()

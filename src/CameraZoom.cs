@@ -66,14 +66,12 @@ public class CameraZoom : MonoBehaviour
 				// (2, 3, -100).
 				Vector3 newPos = new Vector3(0f, 0f, -distance) + lookAt;
 			
-				// The zoom runs only while size, position and alpha all still differ from their
-				// goals. If any one already matches, for example BG already transparent, nothing
-				// moves.
-				while(ratio < 1f && zoomTime > 0f && oldZoom != ZoomMin && oldPos != newPos && oldAlpha != newAlpha)
+				// The zoom runs while size, position or alpha still differ from their goals.
+				while(ratio < 1f && zoomTime > 0f && (oldZoom != ZoomMin || oldPos != newPos || oldAlpha != newAlpha))
 				{	
-					ratio = InterpolationAnimation.GetInterpolationRatio(startTime, startTime + zoomTime, Time.time, InterpolationAnimation.EaseInOutType.Linear);
-					float alpha = InterpolationAnimation.GetInterpolationFloat(oldAlpha, newAlpha, ratio);
-					BG.GetComponent<tk2dSprite>().color = new Color(_fadeColor.r, _fadeColor.g, _fadeColor.g, alpha);
+					ratio = RalvezaInterpolationAnimation.GetInterpolationRatio(startTime, startTime + zoomTime, Time.time, RalvezaInterpolationAnimation.EaseInOutType.Linear);
+					float alpha = RalvezaInterpolationAnimation.GetInterpolationFloat(oldAlpha, newAlpha, ratio);
+					BG.GetComponent<tk2dSprite>().color = new Color(_fadeColor.r, _fadeColor.g, _fadeColor.b, alpha);
 					ChangeColorText(BG.GetComponent<tk2dSprite>().color, alpha);
 				
 					// Children are looked up every frame, so sprites added during the zoom fade as
@@ -82,8 +80,8 @@ public class CameraZoom : MonoBehaviour
 					foreach(tk2dSprite spriteNumber in spriteNumberAll)
 					   spriteNumber.color = new Color(_fadeColor.r, _fadeColor.g, _fadeColor.b, alpha);
 					
-					MainCamera.GetComponent<Camera>().orthographicSize = InterpolationAnimation.GetInterpolationFloat(oldZoom, ZoomMin, ratio);
-					MainCamera.transform.position = InterpolationAnimation.GetInterpolationVector3(oldPos, newPos, ratio);
+					MainCamera.GetComponent<Camera>().orthographicSize = RalvezaInterpolationAnimation.GetInterpolationFloat(oldZoom, ZoomMin, ratio);
+					MainCamera.transform.position = RalvezaInterpolationAnimation.GetInterpolationVector3(oldPos, newPos, ratio);
 					yield return null;
 				}						
 			}
@@ -94,8 +92,8 @@ public class CameraZoom : MonoBehaviour
 				// them.
 				while(ratio < 1f && zoomTime > 0f && oldZoom != ZoomMax)
 				{	
-					ratio = InterpolationAnimation.GetInterpolationRatio(startTime, startTime + zoomTime, Time.time, InterpolationAnimation.EaseInOutType.Linear);
-					MainCamera.GetComponent<Camera>().orthographicSize = InterpolationAnimation.GetInterpolationFloat(oldZoom, ZoomMax, ratio);
+					ratio = RalvezaInterpolationAnimation.GetInterpolationRatio(startTime, startTime + zoomTime, Time.time, RalvezaInterpolationAnimation.EaseInOutType.Linear);
+					MainCamera.GetComponent<Camera>().orthographicSize = RalvezaInterpolationAnimation.GetInterpolationFloat(oldZoom, ZoomMax, ratio);
 					yield return null;
 				}
 			}

@@ -522,6 +522,11 @@ public class DownloadableStore : Subject
 
 	public void DownloadFailureCallback(string productName, string error)
 	{
+		if (m_StoreProducts.ContainsKey(productName))
+		{
+			GetProduct(productName).IsDownloaded = false;
+		}
+		
 		sTransaction download = new sTransaction();
 		download.result = States.Download_Failed;
 		download.productName = productName;
@@ -571,7 +576,8 @@ public class DownloadableStore : Subject
 				if (product.IsUnlocked && product.IsDownloadable && !product.IsDownloaded)
 				{
 					// The product is flagged as downloaded before the transfer starts, which
-					// blocks repeat requests. Products stored locally skip the network check.
+					// blocks repeat requests until a failure clears it. Products stored locally
+					// skip the network check.
 					product.IsDownloaded = true;
 					AssetDownloader.Instance.DownloadProduct (productName);
 				}

@@ -8,6 +8,18 @@ using System.Linq; // we need this to use .ToList()
 /// </summary>
 public class HouseButton : ActionStateUIButton
 {
+	/// <summary>
+	/// The room buttons, as saved by SaveManager.SetHouseButtonIndex.
+	/// </summary>
+	public enum HouseButtonSelected
+	{
+		RosieButton,
+		ParentsButton,
+		KitchenButton,
+		LivingRoomButton,
+		BathroomButton
+	}
+	
 	public int m_RoomIndex = -1;
 	public Transform LoadingBar = null;
 	public LoadingBar _Bar = null;
@@ -53,17 +65,11 @@ public class HouseButton : ActionStateUIButton
 		{
 			if(m_CurrentInterpolation != null)
 		    	m_CurrentInterpolation.Stop();
-			// Each started fade is stopped by the next step at once, since StarFadeCompleted is
-			// also called directly below.
 			m_CurrentInterpolation = RalvezaInterpolationAnimation.InterpolateSpriteColor(
 				m_Stars[m_CrtAnimatedStar],
 				Color.clear, STAR_ANIM_TIME,
 				RalvezaInterpolationAnimation.EaseInOutType.Cubique,
 				StarFadeCompleted);
-
-			// Calling the completion directly advances the counters straight away instead of
-			// waiting STAR_ANIM_TIME.
-			StarFadeCompleted(gameObject);
 		}
 	}
 	
@@ -92,8 +98,6 @@ public class HouseButton : ActionStateUIButton
 				Color.clear, STAR_ANIM_TIME,
 				RalvezaInterpolationAnimation.EaseInOutType.Cubique,
 				StarFadeCompleted);
-			
-			StarFadeCompleted(gameObject);
 		}
 		// save the new stars just in case
 		else SaveManager.Instance.SaveStarsAcquired();

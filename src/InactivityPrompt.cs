@@ -57,23 +57,23 @@ public class InactivityPrompt : MonoBehaviour {
 			switch (SaveManager.Instance.CurrentLanguageCode) {
 				case SystemLanguage.English:
 					m_inactivityVO[0] = Resources.Load("Audio/VO/EN/Puzzles/InactivityPrompts/CanYouHelpMefind") as AudioClip;
-					m_inactivityVO[1] = Resources.Load("Audio/VO/EN/Puzzles/InactivityPrompts//YouCanTapOnThings") as AudioClip;
+					m_inactivityVO[1] = Resources.Load("Audio/VO/EN/Puzzles/InactivityPrompts/YouCanTapOnThings") as AudioClip;
 					break;
 				case SystemLanguage.Spanish:		
 					m_inactivityVO[0] = Resources.Load("Audio/VO/ES/Puzzles/InactivityPrompts/CanYouHelpMefind") as AudioClip;
-					m_inactivityVO[1] = Resources.Load("Audio/VO/ES/Puzzles/InactivityPrompts//YouCanTapOnThings") as AudioClip;
+					m_inactivityVO[1] = Resources.Load("Audio/VO/ES/Puzzles/InactivityPrompts/YouCanTapOnThings") as AudioClip;
 					break;
 				case SystemLanguage.French:
 					m_inactivityVO[0] = Resources.Load("Audio/VO/FR/Puzzles/InactivityPrompts/CanYouHelpMefindFR") as AudioClip;
-					m_inactivityVO[1] = Resources.Load("Audio/VO/FR/Puzzles/InactivityPrompts//YouCanTapOnThingsFR") as AudioClip;
+					m_inactivityVO[1] = Resources.Load("Audio/VO/FR/Puzzles/InactivityPrompts/YouCanTapOnThingsFR") as AudioClip;
 					break;
 				case SystemLanguage.Portuguese:
 					m_inactivityVO[0] = Resources.Load("Audio/VO/PT/Puzzles/InactivityPrompts/CanYouHelpMefindPT") as AudioClip;
-					m_inactivityVO[1] = Resources.Load("Audio/VO/PT/Puzzles/InactivityPrompts//YouCanTapOnThingsPT") as AudioClip;
+					m_inactivityVO[1] = Resources.Load("Audio/VO/PT/Puzzles/InactivityPrompts/YouCanTapOnThingsPT") as AudioClip;
 					break;
 				default:
 					m_inactivityVO[0] = Resources.Load("Audio/VO/EN/Puzzles/InactivityPrompts/CanYouHelpMefind") as AudioClip;
-					m_inactivityVO[1] = Resources.Load("Audio/VO/EN/Puzzles/InactivityPrompts//YouCanTapOnThings") as AudioClip;
+					m_inactivityVO[1] = Resources.Load("Audio/VO/EN/Puzzles/InactivityPrompts/YouCanTapOnThings") as AudioClip;
 					break;
 			}
 			

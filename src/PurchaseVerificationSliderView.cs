@@ -50,21 +50,21 @@ public class PurchaseVerificationSliderView : View
 			}
 			else
 			{
-				LandanoTelemetryWrapper.LogEvent( "StoreScreen_" + m_PackName + "Pack_SliderPopup_SlideUncomplete" );
+				LandanoTelemetryWrapper.LogEvent( "StoreScreen_" + m_PackName + "_SliderPopup_SlideUncomplete" );
 			}
 		}
 
 		ActionUIButton actionUIButton = subject as ActionUIButton;
 		if ( actionUIButton == m_CloseButton )
 		{
-			LandanoTelemetryWrapper.LogEvent( "StoreScreen_" + m_PackName + "Pack_SliderPopup_Cancel" );
+			LandanoTelemetryWrapper.LogEvent( "StoreScreen_" + m_PackName + "_SliderPopup_Cancel" );
 			m_Slider.m_IsClosing = true;
 		}
 	}
 
 	private void Success()
 	{
-		LandanoTelemetryWrapper.LogEvent( "StoreScreen_" + m_PackName + "Pack_SliderPopup_Success" );
+		LandanoTelemetryWrapper.LogEvent( "StoreScreen_" + m_PackName + "_SliderPopup_Success" );
 		
 		// A restricted store skips the purchase but still fires "BUY", so the flow advances either
 		// way.

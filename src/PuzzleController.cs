@@ -221,7 +221,9 @@ public class PuzzleController : SubjectObserver {
 			foreach(PuzzlePiece piece in m_SubjectsList) {
 				piece.Reset();
 				piece.SetTarget(m_Target.gameObject);
+				piece.m_PieceRender.renderer.material.color = Color.white;
 			}
+			m_Video.renderer.enabled = false;
 
 			m_PuzzleData.FadeBG(true);
 		}
@@ -262,12 +264,9 @@ public class PuzzleController : SubjectObserver {
 	}
 
 	/// <summary>
-	/// Restart runs first while the old pieces are still registered, then the list switches to the
-	/// new board's pieces.
+	/// The list switches to the new board's pieces, then Restart resets and orients them.
 	/// </summary>
 	public void SetDifficulty(PuzzleScene.PuzzleDifficulty diff) {
-		Restart(false);
-
 		GameObject puzzle = null;
 
 		m_EasyPuzzle.gameObject.SetActiveRecursivelyPre4(false);
@@ -311,6 +310,7 @@ public class PuzzleController : SubjectObserver {
 			piece.SetTarget(m_Target.gameObject);
 		}
 
+		Restart(false);
 		ShufflePieces();
 	}
 
@@ -425,7 +425,7 @@ public class PuzzleController : SubjectObserver {
 			// timer.
 			if(aArgs == null){
 				m_InactivityStartTime = Time.realtimeSinceStartup;
-			}else if(aArgs is PuzzlePiece.ePuzzleAnimationState && (PuzzlePiece.ePuzzleAnimationState) aArgs == PuzzlePiece.ePuzzleAnimationState.PLACING){
+			}else if(aArgs is PuzzlePiece.ePuzzleAnimationState && (PuzzlePiece.ePuzzleAnimationState) aArgs == PuzzlePiece.ePuzzleAnimationState.SnapDone){
 
 				PuzzleScene scene = transform.parent.gameObject.GetComponent<PuzzleScene>();
 				PuzzleScene.PuzzleDifficulty difficulty = PuzzleScene.PuzzleDifficulty.UNKNOWN;
@@ -474,7 +474,7 @@ public class PuzzleController : SubjectObserver {
 
 				}
 
-			}else if(aArgs is PuzzlePiece.ePuzzleAnimationState && (PuzzlePiece.ePuzzleAnimationState) aArgs == PuzzlePiece.ePuzzleAnimationState.PICKED){
+			}else if(aArgs is PuzzlePiece.ePuzzleAnimationState && (PuzzlePiece.ePuzzleAnimationState) aArgs == PuzzlePiece.ePuzzleAnimationState.Picked){
 
 				// Picking up the final piece hides the more-apps button before the puzzle
 				// completes.

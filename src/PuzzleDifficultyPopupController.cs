@@ -89,10 +89,10 @@ public class PuzzleDifficultyPopupController : MonoBehaviour, IObserver
 			if (m_HidingStartTime == 0.0f)
 			{
 				m_HidingStartTime = Time.realtimeSinceStartup;
-				InterpolationAnimation hiding = InterpolationAnimation.InterpolateObject(m_Buttons, m_HidingPoint.transform.position,
+				RalvezaInterpolationAnimation hiding = RalvezaInterpolationAnimation.InterpolateObject(m_Buttons, m_HidingPoint.transform.position,
 																						 m_Buttons.transform.localEulerAngles, new Vector3(192.0f, 192.0f, 192.0f),
 																						 m_HidingDuration);
-				hiding.StartAnimation();
+				hiding.Start();
 			}
 
 			if (Time.realtimeSinceStartup - m_HidingStartTime < m_HidingDuration)

@@ -36,7 +36,8 @@ public class PuzzlePiece : Subject, ITouchable
 		SnapStarted,
 		SnapDone,
 		MoveBackStarted,
-		MoveBackDone
+		MoveBackDone,
+		Picked
 	}
 
 	protected eDraggingState m_DraggingState									= eDraggingState.DragFailed;
@@ -412,6 +413,7 @@ public class PuzzlePiece : Subject, ITouchable
 
 			StopAllCoroutines();
 			StartCoroutine(ScaleAnimation());
+			NotifyObservers(ePuzzleAnimationState.Picked);
 		}
 		
 		NotifyObservers();

@@ -151,7 +151,6 @@ public class PuzzleSelectionButton : ActionUIButton
 			m_CompletionStar.transform.localScale = Vector3.zero;
 			
 			GameObjectPre4Support.SetActiveRecursivelyPre4(m_CompletionStar, true);
-			AudioManager.Instance.PlaySFX(STAR_SFX);
 			AudioClip starclip = Resources.Load(STAR_SFX) as AudioClip;
 			if (starclip != null)
 			{
@@ -171,8 +170,8 @@ public class PuzzleSelectionButton : ActionUIButton
 			
 			// Star grows from scale 0 to 1 at the centre over one second, then StarCentered starts
 			// the pulse.
-			InterpolationAnimation anim = InterpolationAnimation.InterpolateObject(m_CompletionStar, new Vector3(0, 0, -1), m_CompletionStar.transform.localEulerAngles, new Vector3(1,1,1), 1f, InterpolationAnimation.EaseInOutType.Expo, StarCentered);
-			anim.StartAnimation();
+			RalvezaInterpolationAnimation anim = RalvezaInterpolationAnimation.InterpolateObject(m_CompletionStar, new Vector3(0, 0, -1), m_CompletionStar.transform.localEulerAngles, new Vector3(1,1,1), 1f, RalvezaInterpolationAnimation.EaseInOutType.Expo, StarCentered);
+			anim.Start();
 		} 
 		else if (SaveManager.Instance.IsPuzzleCompleted(m_PuzzleIndex))
 		{
@@ -272,8 +271,8 @@ public class PuzzleSelectionButton : ActionUIButton
 		yield return new WaitForSeconds(m_PulseTotalTime);
 		Pulse(false);
 
-		InterpolationAnimation anim = InterpolationAnimation.InterpolateObject(m_CompletionStar, m_StarStartPosition, m_CompletionStar.transform.localEulerAngles, m_StarStartScale, 1f, InterpolationAnimation.EaseInOutType.Expo, StarCompleted);
-		anim.StartAnimation();
+		RalvezaInterpolationAnimation anim = RalvezaInterpolationAnimation.InterpolateObject(m_CompletionStar, m_StarStartPosition, m_CompletionStar.transform.localEulerAngles, m_StarStartScale, 1f, RalvezaInterpolationAnimation.EaseInOutType.Expo, StarCompleted);
+		anim.Start();
 	}
 	
 	/// <summary>
@@ -412,8 +411,8 @@ public class PuzzleSelectionButton : ActionUIButton
 	{
 		m_HoverMovingUp = !m_HoverMovingUp;
 		
-		InterpolationAnimation anim = InterpolationAnimation.InterpolateObject(m_CompletionStar, m_CompletionStar.transform.localPosition + new Vector3(0, m_HoverMovingUp ? .05f : -.05f, 0), m_CompletionStar.transform.eulerAngles, m_CompletionStar.transform.localScale, 1f, InterpolationAnimation.EaseInOutType.Quad, Hover);
-		anim.StartAnimation();
+		RalvezaInterpolationAnimation anim = RalvezaInterpolationAnimation.InterpolateObject(m_CompletionStar, m_CompletionStar.transform.localPosition + new Vector3(0, m_HoverMovingUp ? .05f : -.05f, 0), m_CompletionStar.transform.eulerAngles, m_CompletionStar.transform.localScale, 1f, RalvezaInterpolationAnimation.EaseInOutType.Quad, Hover);
+		anim.Start();
 	}
 	
 	protected virtual void Update()

@@ -197,10 +197,10 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
             Vector3 newAngle,
             Vector3 newScale,
             float duration,
-            EaseInOutType easeInOutType,
-            InterpolationCompleteDelegate interpolationCompleteDelegate)
+            EaseInOutType easeInOutType = EaseInOutType.Linear,
+            InterpolationCompleteDelegate interpolationCompleteDelegate = null)
     {
-        GameObject animationObject = GameObject.Find(animatedObj.name + "_interpolation_" + Time.time);
+        GameObject animationObject = GameObject.Find(animatedObj.name + "_interpolation");
         if (animationObject == null)
         {
             animationObject = new GameObject(animatedObj.name + "_interpolation");
@@ -241,7 +241,7 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
             EaseInOutType easeInOutType,
             InterpolationCompleteDelegate interpolationCompleteDelegate)
     {
-        GameObject animationObject = GameObject.Find(sprite.name + "_interpolation_" + Time.time);
+        GameObject animationObject = GameObject.Find(sprite.name + "_interpolation");
         if (animationObject == null)
         {
             animationObject = new GameObject(sprite.name + "_interpolation");

@@ -179,11 +179,11 @@ public class TappablePuzzleItem : UIButton
 		while((ratio < 1.0f) && ((oldPos != newPos) && (oldScale != newScale)))
 		{
 			// Compute ratio
-			ratio = InterpolationAnimation.GetInterpolationRatio(startTime, startTime + _timeAnim, Time.time, InterpolationAnimation.EaseInOutType.Linear);
+			ratio = RalvezaInterpolationAnimation.GetInterpolationRatio(startTime, startTime + _timeAnim, Time.time, RalvezaInterpolationAnimation.EaseInOutType.Linear);
 			
 			// Update Position
-			Vector3 pos = InterpolationAnimation.GetInterpolationVector3(oldPos, newPos, ratio);
-			Vector3 scale = InterpolationAnimation.GetInterpolationVector3(oldScale, newScale, ratio);
+			Vector3 pos = RalvezaInterpolationAnimation.GetInterpolationVector3(oldPos, newPos, ratio);
+			Vector3 scale = RalvezaInterpolationAnimation.GetInterpolationVector3(oldScale, newScale, ratio);
 			Name.transform.position = pos;
 			Name.transform.localScale = scale;
 			
@@ -207,10 +207,10 @@ public class TappablePuzzleItem : UIButton
 		while((ratio < 1.0f) && (oldAlpha != newAlpha))
 		{
 			// Compute ratio
-			ratio = InterpolationAnimation.GetInterpolationRatio(startTime, startTime + _timeAnim, Time.time, InterpolationAnimation.EaseInOutType.Linear);
+			ratio = RalvezaInterpolationAnimation.GetInterpolationRatio(startTime, startTime + _timeAnim, Time.time, RalvezaInterpolationAnimation.EaseInOutType.Linear);
 
 			// Update Alpha
-			float alpha = InterpolationAnimation.GetInterpolationFloat(oldAlpha, newAlpha, ratio);
+			float alpha = RalvezaInterpolationAnimation.GetInterpolationFloat(oldAlpha, newAlpha, ratio);
 			TextMesh nameTextMesh = Name.GetComponent<TextMesh>();
 			if(nameTextMesh != null)
 			{

@@ -90,7 +90,7 @@ public sealed class Utils
 					{
 						// Titles go to Java as one string, e.g. {"A","B"} becomes "A__-__B"; null
 						// or empty entries are left out.
-						if (i > 0)
+						if (concatenatedOtherButtonTitles.Length > 0)
 							concatenatedOtherButtonTitles += NATIVE_POPUP_BUTTON_NAME_SEPARATOR;
 						
 						concatenatedOtherButtonTitles += otherButtonTitles[i];
