@@ -1,0 +1,5 @@
+public interface IActivatedInterface
+{
+	bool IsActive { get; set; }
+	int Priority { get; set; }
+}

@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine: Resources (registered prefabs, text files of the Resources folder, blank placeholders for missing art and audio), TextAsset, AssetBundle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		internal byte[] m_Bytes = new byte[0];
+		public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
+		public byte[] bytes => m_Bytes;
+		public override string ToString() => text;
+	}
+
+	public static class Resources
+	{
+		static readonly string[] kTextExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml" };
+		internal static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+		internal static readonly Dictionary<string, float> s_ClipLengths = new Dictionary<string, float>();
+		internal static string s_Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static Object Load(string path) => Load(path, typeof(Object));
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+		/// <summary>A registered prefab, then a text file under the Resources folder, then (for art and audio) a blank placeholder.</summary>
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (Engine.s_Prefabs.TryGetValue(path, out GameObject prefab))
+				return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
+			if (s_Loaded.TryGetValue(path, out Object cached) && !Object.IsNull(cached) && systemTypeInstance.IsInstanceOfType(cached)) return cached;
+			Object found = LoadText(path);
+			if (found == null && !path.StartsWith("Prefabs/") && !typeof(GameObject).IsAssignableFrom(systemTypeInstance) && !typeof(Component).IsAssignableFrom(systemTypeInstance) && systemTypeInstance != typeof(TextAsset))
+			{
+				string name = path.Substring(path.LastIndexOf('/') + 1);
+				if (systemTypeInstance.IsAssignableFrom(typeof(AudioClip)) && (path.StartsWith("Audio/") || systemTypeInstance == typeof(AudioClip)))
+					found = new AudioClip(name, s_ClipLengths.TryGetValue(path, out float length) ? length : 1f);
+				else if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)))
+					found = new Texture2D(1, 1) { name = name };
+				else if (systemTypeInstance == typeof(Material))
+					found = new Material((Shader)null) { name = name };
+			}
+			if (found == null || !systemTypeInstance.IsInstanceOfType(found)) return null;
+			return s_Loaded[path] = found;
+		}
+
+		static TextAsset LoadText(string path)
+		{
+			string file = kTextExtensions.Select(e => Path.Combine(s_Root, path + e)).FirstOrDefault(File.Exists);
+			return file == null ? null : new TextAsset { name = Path.GetFileNameWithoutExtension(file), m_Bytes = File.ReadAllBytes(file) };
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			var op = new AsyncOperation();
+			Engine.s_Pending.Add(op);
+			return op;
+		}
+	}
+
+	public sealed class AssetBundle : Object
+	{
+		internal readonly Dictionary<string, Object> m_Objects = new Dictionary<string, Object>();
+		public Object Load(string name) => m_Objects.TryGetValue(name, out Object o) ? o : null;
+		public void Unload(bool unloadAllLoadedObjects) => m_Destroyed = true;
+		public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
+	}
+}
