@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
 		public static string dataPath => s_DataPath;
-		public static string persistentDataPath => s_PersistentDataPath;
+		public static string persistentDataPath => Directory.CreateDirectory(s_PersistentDataPath).FullName;
 		public static int targetFrameRate { get; set; } = -1;
 		public static NetworkReachability internetReachability => s_Reachability;
 		public static SystemLanguage systemLanguage => s_Language;

@@ -201,14 +201,15 @@ namespace UnityEngine
 				}
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (mb.m_Live && !mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); }
-				float dt = Time.deltaTime;
-				while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+				float dt = Time.deltaTime, now = Time.time;
+				while (Time.fixedTime + Time.fixedDeltaTime <= now)
 				{
-					Time.fixedTime += Time.fixedDeltaTime;
+					Time.time = Time.fixedTime += Time.fixedDeltaTime;
 					Time.deltaTime = Time.fixedDeltaTime;
 					RunMessage("FixedUpdate");
 				}
 				Time.deltaTime = dt;
+				Time.time = now;
 				RunMessage("Update");
 				RunCoroutines(false);
 				RunMessage("LateUpdate");

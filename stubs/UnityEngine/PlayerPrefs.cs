@@ -61,7 +61,6 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllLines(FilePath, Values.Select(kv =>
 				(kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t" +
 				Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));

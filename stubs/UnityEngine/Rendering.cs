@@ -159,6 +159,7 @@ namespace UnityEngine
 		}
 	}
 
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component
 	{
 		public string text = "";

@@ -60,11 +60,19 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A bundle file opened from disk; its objects are the prefabs the host registered under their name (or a path ending in /name), else blank textures.</summary>
 	public sealed class AssetBundle : Object
 	{
-		internal readonly Dictionary<string, Object> m_Objects = new Dictionary<string, Object>();
-		public Object Load(string name) => m_Objects.TryGetValue(name, out Object o) ? o : null;
-		public void Unload(bool unloadAllLoadedObjects) => m_Destroyed = true;
+		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
 		public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
+		public Object Load(string name)
+		{
+			if (m_Destroyed) return null;
+			GameObject prefab = Engine.s_Prefabs.FirstOrDefault(kv => kv.Key == name || kv.Key.EndsWith("/" + name)).Value;
+			if (prefab != null) return prefab;
+			if (!m_Loaded.TryGetValue(name, out Object o)) m_Loaded[name] = o = new Texture2D(1, 1) { name = name };
+			return o;
+		}
+		public void Unload(bool unloadAllLoadedObjects) => m_Destroyed = true;
 	}
 }

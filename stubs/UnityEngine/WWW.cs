@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: WWW (http(s) GET on a worker thread; file:// and jar:file:// read from disk).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public string error => isDone ? m_Error : null;
 		public byte[] bytes => isDone ? m_Bytes : new byte[0];
 		public string text => isDone ? Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF') : "";
-		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 		public void Dispose() { }
 
 		/// <summary>A coroutine waiting on this gives it up to two seconds once, so a local server answers within the frame.</summary>
@@ -56,7 +54,6 @@ namespace UnityEngine
 				using (HttpResponseMessage response = await s_Client.GetAsync(url).ConfigureAwait(false))
 				{
 					m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 					if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
@@ -65,8 +62,5 @@ namespace UnityEngine
 				m_Error = e.Message;
 			}
 		}
-
-		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
-		public static string UnEscapeURL(string s) => Uri.UnescapeDataString((s ?? "").Replace('+', ' '));
 	}
 }
