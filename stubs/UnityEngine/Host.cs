@@ -24,6 +24,7 @@ namespace UnityEngine
 			Application.s_QuitRequested = false;
 			Application.targetFrameRate = -1;
 			AndroidJavaObject.s_Calls.Clear();
+			AndroidJavaObject.s_Answers.Clear();
 			Debug.s_Lines.Clear();
 			Debug.s_OnLog = null;
 			Resources.s_Loaded.Clear();
@@ -115,6 +116,8 @@ namespace UnityEngine
 			k.active = false;
 		}
 
+		/// <summary>What the device's Java side answers to a method (by name) that returns a value, instead of the default.</summary>
+		public static void SetJavaAnswer(string method, object answer) => AndroidJavaObject.s_Answers[method] = answer;
 		public static IReadOnlyList<JavaCall> JavaCalls => AndroidJavaObject.s_Calls;
 		public static JavaCall[] FindJavaCalls(string method) => AndroidJavaObject.s_Calls.Where(c => c.Method == method).ToArray();
 		public static IReadOnlyList<string> OpenedUrls => Application.s_OpenedUrls;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the Android Java bridge (AndroidJavaObject/AndroidJavaClass). Each call is recorded and answers the type's default.
+// Stand-in for the Unity engine: the Android Java bridge (AndroidJavaObject/AndroidJavaClass). Each call is recorded and answers the type's default, or what the host set for that method (Host.SetJavaAnswer).
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +17,7 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		internal static readonly List<JavaCall> s_Calls = new List<JavaCall>();
+		internal static readonly Dictionary<string, object> s_Answers = new Dictionary<string, object>();
 		internal readonly string m_ClassName;
 
 		public AndroidJavaObject(string className, params object[] args) : this(className, true, args) { }
@@ -29,6 +30,7 @@ namespace UnityEngine
 		object Record(string kind, string method, object[] args, Type result = null)
 		{
 			s_Calls.Add(new JavaCall { ClassName = m_ClassName, Kind = kind, Method = method, Args = args ?? new object[0] });
+			if (result != null && s_Answers.TryGetValue(method, out object answer)) return answer;
 			if (result == null || !result.IsValueType && result != typeof(AndroidJavaObject) && result != typeof(AndroidJavaClass)) return null;
 			if (result == typeof(AndroidJavaObject)) return new AndroidJavaObject(m_ClassName + "." + method, false, null);
 			if (result == typeof(AndroidJavaClass)) return new AndroidJavaClass(m_ClassName + "." + method, false);
