@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test runs the game as the engine would: a fresh data folder, the scenes the host registers,
+/// the launch scene, then frames, taps and drags fed to the engine stand-in.
+/// </summary>
+public abstract class GameTest
+{
+	protected GameTest()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "house-of-puzzles-tests");
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+		Directory.CreateDirectory(data);
+		Host.PersistentDataPath = data;
+		Host.Reset();
+		StaticState.Reset();
+		Scenes.PutFiles();
+		Scenes.RegisterAll();
+	}
+
+	/// <summary>Loads the launch scene and runs until the splash has led to the title screen.</summary>
+	protected void StartToTitle()
+	{
+		Scenes.Launch();
+		RunUntil(() => ViewName == "TitleScreen", 10);
+	}
+
+	/// <summary>The name of the flow's top view (its scene's root), or null.</summary>
+	protected static string ViewName
+	{
+		get { return FlowManager.Instance.CurrentView == null ? null : FlowManager.Instance.CurrentView.transform.root.name; }
+	}
+
+	protected static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (float t = 0; !done(); t += Host.FrameStep)
+		{
+			Assert.True(t < seconds, "timed out; the view is " + ViewName);
+			Host.Frame();
+		}
+	}
+
+	protected static void Tap(string name)
+	{
+		Vector2 p = Scenes.ScreenPoint(name);
+		Host.Tap(p.x, p.y);
+	}
+
+	protected static void Drag(string from, string to)
+	{
+		Vector2 a = Scenes.ScreenPoint(from), b = Scenes.ScreenPoint(to);
+		Host.Drag(a.x, a.y, b.x, b.y);
+	}
+
+	/// <summary>Taps a button and runs until the flow shows the given view.</summary>
+	protected void TapTo(string name, string view)
+	{
+		Tap(name);
+		RunUntil(() => ViewName == view, 10);
+	}
+
+	protected static string[] JavaCalls(string method)
+	{
+		return Host.FindJavaCalls(method).Select(c => string.Join(",", c.Args)).ToArray();
+	}
+}
