@@ -15,7 +15,7 @@ public abstract class GameTest
 {
 	protected GameTest()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "house-of-puzzles-tests");
+		string data = Path.Combine(Path.GetTempPath(), "house-of-puzzles-tests-" + Environment.ProcessId);
 		if (Directory.Exists(data)) Directory.Delete(data, true);
 		Directory.CreateDirectory(data);
 		Host.PersistentDataPath = data;
