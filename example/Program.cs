@@ -33,6 +33,8 @@ static class Program
 		Directory.CreateDirectory(data);
 		Host.PersistentDataPath = data;
 		Host.Reset(keepPlayerPrefs: true);
+		// The device's Java side tells the app's version (the settings show it).
+		Host.SetJavaAnswer("GetApplicationVersion", "1.0");
 		Scenes.PutFiles();
 		Host.OnLog += (type, text) => Console.WriteLine(type == LogType.Log ? "  log: " + text : $"  {type.ToString().ToUpper()}: {text}");
 		Console.WriteLine($"data folder {data}: expansion file and the free pack's server in place");

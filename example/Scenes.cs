@@ -173,6 +173,7 @@ public static class Scenes
 		}
 		controller._subjectsList.Add(ActionButton("SettingsButton", buttons, -220, -300, "INFO_MENU", id: (int)HouseMenuController.ButtonIDs.BtnSettings));
 		controller._subjectsList.Add(ActionButton("StoreButton", buttons, 0, -300, "STORE_MENU", id: (int)HouseMenuController.ButtonIDs.BtnStore));
+		controller._subjectsList.Add(Button<MelvaRioActionUIButton>("ClubButton", buttons, 220, -300));
 	}
 
 	static HouseButton RoomButton(GameObject parent, int room)
@@ -220,10 +221,17 @@ public static class Scenes
 		var prompt = Obj("CompletionPrompt", root).AddComponent<CompletionPrompt>();
 		prompt.m_3Stars = Sprite("ThreeStars", prompt.gameObject).gameObject;
 		prompt.m_4Stars = Sprite("FourStars", prompt.gameObject).gameObject;
+		Button<MailUIButton>("MailButton", prompt.gameObject, 0, -200, 200, 80);
 
 		// PuzzleSelectionButton stops the room's prompt on the buttons' parent in room 0, one level up elsewhere.
 		GameObject puzzles = Obj("Puzzles", root);
 		(room == 0 ? puzzles : root).AddComponent<InactivityPrompt>();
+		// A tappable thing of the room: tapped, it shows its name.
+		var item = Button<TappablePuzzleItem>("Lamp", puzzles, 0, -250, 200, 100);
+		item.m_DisplayTappableSparkles = false;
+		item.Name = Text("Name", item.gameObject, 0, 60).gameObject;
+		item.Name.GetComponent<TextMesh>().text = "Lamp";
+		item.Name.AddComponent<LocalizedText>();
 		int count = PuzzleCount(room);
 		for (int i = 0; i < count; i++)
 		{
@@ -332,6 +340,10 @@ public static class Scenes
 		GameObject root = view.gameObject;
 		var store = root.AddComponent<StoreController>();
 		ActionButton("BackButton", root, -450, 330, "BACK", 100, 80);
+		// An ad banner: with the age gate on, StoreView follows its link once the gate is passed.
+		var banner = Button<AdButton>("AdBanner", root, 0, -340, 400, 50);
+		banner.m_Banner = banner.gameObject.AddComponent<RalvezaAdBannerDataItem>();
+		banner.m_Banner.m_Url = "market://search?q=pub:TelraTia";
 		store.m_ScrollItemController = Obj("ScrollController", root).AddComponent<ScrollItemController>();
 		store.m_1ColumnScrollData = Obj("OneColumn", root).AddComponent<StoreScrollData>();
 		var packs = Obj("TwoColumns", root).AddComponent<RalvezaStoreScrollData>();
@@ -361,15 +373,32 @@ public static class Scenes
 	{
 		GameObject root = Root<View>("Settings").gameObject;
 		var menu = root.AddComponent<SettingsMenu>();
-		menu.m_SubjectsList.Add(Button<UIButton>("RestoreButton", root, 0, 100, 300, 100, (int)SettingsMenu.ButtonsIds.RESTORE_PURCHASE));
+		var restore = Button<UIButton>("RestoreButton", root, 0, 100, 300, 100, (int)SettingsMenu.ButtonsIds.RESTORE_PURCHASE);
+		menu.m_SubjectsList.Add(restore);
+		Text("Label", restore.gameObject, 0, 0).gameObject.AddComponent<LocalizedText>().m_Key = "STORE_RESTORE_BTN";
 		menu.m_SubjectsList.Add(Button<UIButton>("RateButton", root, 0, -40, 300, 100, (int)SettingsMenu.ButtonsIds.RATE_THIS_APP));
 		ActionButton("BackButton", root, -450, 330, "BACK", 100, 80);
+		menu.m_VersionLabel = Text("VersionLabel", root, 400, -340);
+
+		// The language drop-down: the chosen language on top, the others stacked below it (blank art: the padding spaces them) while open.
+		var languages = Obj("Languages", root).AddComponent<DropDownLanguageMenu>();
+		languages.FinalPosition = new Vector3(300, 200, 0);
+		languages.m_MenuBG = Sprite("MenuBG", languages.gameObject).gameObject;
+		languages.m_DownArrow = Sprite("DownArrow", languages.gameObject, 150, -90).gameObject;
+		languages.UpArrow = Button<UIButton>("UpArrow", languages.gameObject, 150, -90, 60, 60, 999).gameObject;
+		languages.m_ItemVerticalPadding = 90;
+		foreach (string language in new[] { "English", "Spanish", "French", "Portuguese" })
+		{
+			languages.m_SubjectsList.Add(Button<SelectLanguageButton>(language, languages.gameObject, 0, 0, 200, 80));
+		}
+		menu.m_SubjectsList.Add(languages);
 	}
 
 	/// <summary>A parents' gate: the code to type (CodeText), what was typed (InputText) and the keys Key0..Key9.</summary>
 	static void Gate<T>(string scene) where T : View
 	{
-		T view = Root<T>(scene, -5);
+		// Nearer than the other popups: the age gate opens over the rate view.
+		T view = Root<T>(scene, -8);
 		GameObject root = view.gameObject;
 		TextMesh code = Text("CodeText", root, 0, 250), input = Text("InputText", root, 0, 180);
 		var keys = new UIButton[10];

@@ -58,14 +58,22 @@ public class AssetDownloader : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With no address set, the store's files are looked for in a "Server" folder of this
-	/// device's data path.
+	/// Called once the store's products are registered. With no address set, the store's files are
+	/// looked for in a "Server" folder of this device's data path. Online, the unlocked packs not yet
+	/// on the device are fetched.
 	/// </summary>
 	public void Init()
 	{
 		if (string.IsNullOrEmpty(DownloadableStore.Instance.ProductAddress))
 		{
 			DownloadableStore.Instance.ProductAddress = "file://" + Path.Combine(Application.persistentDataPath, "Server/Products.xml");
+		}
+		if (LandanoInternetReachability.Instance.IsInternetReachable)
+		{
+			foreach (string productName in m_LocalDownloadPaths.Keys)
+			{
+				DownloadableStore.Instance.DownloadProduct(productName);
+			}
 		}
 	}
 

@@ -8,9 +8,12 @@ public class InAppStoreProduct
 	{
 		ProductName = productName;
 		ProductId = productId;
+		Price = price;
 	}
 
 	public string ProductName { get; private set; }
 
 	public string ProductId { get; private set; }
+
+	public float Price { get; private set; }
 }

@@ -1,15 +1,24 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Starts the download of every unlocked pack not yet on the device, when launched online and
-/// whenever the connection comes back.
+/// Starts the download of every unlocked pack not yet on the device whenever the connection comes
+/// back, and shows each finished download on the house menu.
 /// </summary>
-public class PackageStoreDownloadObserver
+public class PackageStoreDownloadObserver : IObserver
 {
 	public void Init()
 	{
 		LandanoInternetReachability.Instance.RegisterCallback(OnInternetStatusChanged);
-		OnInternetStatusChanged(LandanoInternetReachability.Instance.IsInternetReachable);
+		DownloadableStore.Instance.RegisterObserver(this);
+	}
+
+	public void OnNotify(ISubject aSubject, object aArgs)
+	{
+		HouseMenuController houseMenu = UnityEngine.Object.FindObjectOfType(typeof(HouseMenuController)) as HouseMenuController;
+		if (houseMenu != null && ((DownloadableStore.sTransaction)aArgs).result == DownloadableStore.States.Download_Completed)
+		{
+			houseMenu.UpdateDownLoadedPacksInMenu();
+		}
 	}
 
 	private void OnInternetStatusChanged(bool isReachable)

@@ -200,11 +200,8 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
             EaseInOutType easeInOutType = EaseInOutType.Linear,
             InterpolationCompleteDelegate interpolationCompleteDelegate = null)
     {
-        GameObject animationObject = GameObject.Find(animatedObj.name + "_interpolation");
-        if (animationObject == null)
-        {
-            animationObject = new GameObject(animatedObj.name + "_interpolation");
-        }
+        // A fresh host per animation: the end of one destroys its host, so a shared one would cut the other short.
+        GameObject animationObject = new GameObject(animatedObj.name + "_interpolation");
 
         // Parenting the host under the target means destroying the target also destroys the host
         // and its coroutine.
@@ -241,11 +238,8 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
             EaseInOutType easeInOutType,
             InterpolationCompleteDelegate interpolationCompleteDelegate)
     {
-        GameObject animationObject = GameObject.Find(sprite.name + "_interpolation");
-        if (animationObject == null)
-        {
-            animationObject = new GameObject(sprite.name + "_interpolation");
-        }
+        // A fresh host per animation: the end of one destroys its host, so a shared one would cut the other short.
+        GameObject animationObject = new GameObject(sprite.name + "_interpolation");
 
         RalvezaInterpolationAnimation interpolator = animationObject.AddComponent<RalvezaInterpolationAnimation>();
         interpolator.m_InterpolationCompleteDelegate = interpolationCompleteDelegate;
@@ -535,8 +529,9 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
     private void InterpolateObjectEnd(GameObject animatedObj)
     {
         // Called from inside the running coroutine as well. Stopping first keeps it from advancing
-        // again before the deferred Destroy runs.
+        // again before the deferred Destroy runs; a Stop from the callback is then a no-op.
         StopAllCoroutines();
+        _IsStopped = true;
 
         if (m_InterpolationCompleteDelegate != null)
         {

@@ -20,6 +20,8 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		[NonSerialized] bool m_Playing, m_Paused;
 		[NonSerialized] float m_Start, m_PausedAt, m_OneShotEnd;
+		/// <summary>The names of the clips played, in order (what the player heard).</summary>
+		internal static readonly System.Collections.Generic.List<string> s_Played = new System.Collections.Generic.List<string>();
 
 		static float Now => Time.realtimeSinceStartup;
 		float Rate => Math.Abs(pitch) < 1e-4f ? 1e-4f : Math.Abs(pitch);
@@ -44,6 +46,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (!Audible) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+			if (!m_Paused && clip != null) s_Played.Add(clip.name);
 			m_Start = Now - (m_Paused ? m_PausedAt / Rate : 0f);
 			m_Playing = true;
 			m_Paused = false;
@@ -60,7 +63,9 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
-			if (clip != null && Audible) m_OneShotEnd = Math.Max(m_OneShotEnd, Now + clip.length / Rate);
+			if (clip == null || !Audible) return;
+			s_Played.Add(clip.name);
+			m_OneShotEnd = Math.Max(m_OneShotEnd, Now + clip.length / Rate);
 		}
 	}
 }

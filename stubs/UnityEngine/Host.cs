@@ -21,6 +21,7 @@ namespace UnityEngine
 			Application.s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.s_Language = SystemLanguage.English;
 			Application.s_OpenedUrls.Clear();
+			AudioSource.s_Played.Clear();
 			Application.s_QuitRequested = false;
 			Application.targetFrameRate = -1;
 			AndroidJavaObject.s_Calls.Clear();
@@ -121,6 +122,8 @@ namespace UnityEngine
 		public static IReadOnlyList<JavaCall> JavaCalls => AndroidJavaObject.s_Calls;
 		public static JavaCall[] FindJavaCalls(string method) => AndroidJavaObject.s_Calls.Where(c => c.Method == method).ToArray();
 		public static IReadOnlyList<string> OpenedUrls => Application.s_OpenedUrls;
+		/// <summary>The names of the clips each AudioSource played (Play or PlayOneShot), in order.</summary>
+		public static IReadOnlyList<string> PlayedClips => AudioSource.s_Played;
 		public static bool QuitRequested => Application.s_QuitRequested;
 		public static IReadOnlyList<string> LogLines => Debug.s_Lines;
 		/// <summary>Each Debug line as it is written (cleared by Reset).</summary>

@@ -28,6 +28,8 @@ namespace UnityEngine
 		/// <summary>A registered prefab, then a text file under the Resources folder, then (for art and audio) a blank placeholder.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			// Like the engine, a path with an empty folder name ("a//b") names no asset.
+			if (path.Contains("//")) return null;
 			if (Engine.s_Prefabs.TryGetValue(path, out GameObject prefab))
 				return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
 			if (s_Loaded.TryGetValue(path, out Object cached) && !Object.IsNull(cached) && systemTypeInstance.IsInstanceOfType(cached)) return cached;

@@ -1,0 +1,38 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LaunchTest : GameTest
+{
+	[Fact]
+	public void TheSplashVideoThenTheLastStepLeadToTheTitleScreen()
+	{
+		Scenes.Launch();
+		Host.RunFrames(3);
+		Assert.Equal("Splash", ViewName);
+		Camera video = VideoManager.Instance.GetComponent<Camera>();
+		Assert.True(video.enabled);
+
+		// The video lasts 4 s, the last step 2 s more.
+		Host.RunSeconds(5.5f);
+		Assert.Equal("Splash", ViewName);
+		RunUntil(() => ViewName == "TitleScreen", 1.5f);
+		Assert.False(video.enabled);
+	}
+
+	[Fact]
+	public void TheFreePackIsOpenAndAllPacksUnlocksTheFiveRooms()
+	{
+		string[] rooms = { "RosieButton", "ParentsButton", "BathroomButton", "KitchenButton", "LivingRoomButton" };
+		string[] Locked() => rooms.Where(b => Scenes.Find(b).GetComponent<HouseButton>().MenuState == ActionStateUIButton.MenuItemState.locked).ToArray();
+		InAppStore_Android.MarkPaid("com.example.ralvezahouseofpuzzles.allrooms");
+		StartToTitle();
+		TapTo("PlayButton", "HouseMenu");
+		Assert.Equal(new[] { "RosieButton", "BathroomButton", "KitchenButton", "LivingRoomButton" }, Locked());
+
+		TapTo("SettingsButton", "Settings");
+		TapTo("RestoreButton", "HouseMenu");
+		Host.RunSeconds(1);
+		Assert.Empty(Locked());
+	}
+}
