@@ -419,6 +419,18 @@ public static class Scenes
 		}
 	}
 
+	/// <summary>The other parents' gate a build may ship in the purchase popup's scene: a knob (Knob) slid from x -200 to 200.</summary>
+	public static void UseSliderGate() => Host.RegisterScene("PurchaseVerificationPopup", () =>
+	{
+		var view = Root<PurchaseVerificationSliderView>("PurchaseVerificationPopup", -8);
+		GameObject knob = Sprite("Knob", view.gameObject, -200, 0).gameObject;
+		knob.AddComponent<BoxCollider>().size = new Vector3(80, 80, 1);
+		view.m_Slider = knob.AddComponent<Slider>();
+		(view.m_Slider.m_StartX, view.m_Slider.m_EndX) = (-200, 200);
+		view.m_CloseButton = ActionButton("CloseButton", view.gameObject, 400, 300, "CLOSE", 100, 80);
+		view.m_SubjectsList.AddRange(new Subject[] { view.m_Slider, view.m_CloseButton });
+	});
+
 	static void NoInternet()
 	{
 		var view = Root<NoInternetPopUpView>("NoInternetPopup", -5);

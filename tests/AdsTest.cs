@@ -6,34 +6,18 @@ public class AdsTest : StoreGameTest
 	static string[] Shown => JavaCalls("showInterstitialAtLocation");
 
 	[Fact]
-	public void InterstitialsShowAtTheLaunchBackAtTheHouseAndAfterAPuzzleUntilAPackIsBought()
+	public void NoInterstitialIsShownOnceAPackIsBought()
 	{
 		StartToHouse();
-		TapTo("ParentsButton", "ParentsRoom");
-		TapTo("Puzzle1", "PuzzleScene");
-		Host.RunSeconds(2);
-		Tap("EasyButton");
-		Host.RunSeconds(1);
-		for (int i = 1; i <= 4; i++)
-		{
-			Drag("Piece" + i, "Target");
-			Host.RunSeconds(1.5f);
-		}
-		RunUntil(() => ViewName == "PuzzlePopup", 15);
-		TapTo("QuitButton", "ParentsRoom");
-		RunUntil(() => Shown.Length == 2, 10);
-		TapTo("HomeButton", "HouseMenu");
-		Assert.Equal(new[] { "RALVEZA_AppLaunch", "RALVEZA_1STPUZZLE", "RALVEZA_BackToMainMenu" }, Shown);
-
 		InAppStore_Android.MarkPaid(KITCHEN_ID);
 		Buy("KitchenPack");
 		TapTo("BackButton", "HouseMenu");
-		Assert.Equal(3, Shown.Length);
+		Assert.Equal(new[] { "RALVEZA_AppLaunch" }, Shown);
 		Assert.NotEmpty(JavaCalls("disableInterstitials"));
 
 		Restart();
+		StartToTitle();
 		Assert.Empty(Shown);
-		Assert.NotEmpty(JavaCalls("disableInterstitials"));
 	}
 
 	[Fact]

@@ -29,7 +29,7 @@ public class ClubTest : GameTest, IDisposable
 		TapTo("ExitButton", "HouseMenu");
 		Assert.Contains("LogEvent(MelvaRioBonusUnlocked)", FlurryTracking.Calls);
 
-		ProgressTest.Restart();
+		Restart();
 		RalvezaCst.MELVARIO_FEATURE_ENABLED = true;
 		StartToTitle();
 		Assert.True(MelvaRioManager.Instance.IsMelvaRioMember);

@@ -32,6 +32,37 @@ public abstract class GameTest
 		RunUntil(() => ViewName == "TitleScreen", 10);
 	}
 
+	/// <summary>Quits and starts the app again on the same device: only what was saved is kept.</summary>
+	protected static void Restart()
+	{
+		Host.Reset(keepPlayerPrefs: true);
+		StaticState.Reset();
+		Scenes.RegisterAll();
+	}
+
+	/// <summary>The clips the player hears now.</summary>
+	protected static string[] Sounds()
+	{
+		return GameObject.Find("AudioManager").GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).ToArray();
+	}
+
+	/// <summary>From a room: plays the puzzle on the easy board as a player does (each piece onto the board), then quits to the room.</summary>
+	protected void PlayEasy(string puzzle)
+	{
+		string room = ViewName;
+		TapTo(puzzle, "PuzzleScene");
+		Host.RunSeconds(1);
+		Tap("EasyButton");
+		Host.RunSeconds(1);
+		for (int i = 1; i <= 4; i++)
+		{
+			Drag("Piece" + i, "Target");
+			Host.RunSeconds(1.5f);
+		}
+		RunUntil(() => ViewName == "PuzzlePopup", 15);
+		TapTo("QuitButton", room);
+	}
+
 	/// <summary>The name of the flow's top view (its scene's root), or null.</summary>
 	protected static string ViewName
 	{

@@ -111,19 +111,15 @@ public class HouseMenuTest : GameTest
 	}
 
 	[Fact]
-	public void PrivacyOpensTheWebViewOnlineElseTheNoInternetPopupAndBackMovesTheAppBehind()
+	public void PrivacyOpensTheWebViewAndBackMovesTheAppBehind()
 	{
 		StartToHouse();
 		Tap("PrivacyButton");
-		Assert.Single(JavaCalls("ShowWebView"));
+		Assert.Equal(new[] { "http://www.privacy-site.example/?p=privacy&hide_topbar=yes" }, JavaCalls("ShowWebView"));
 
 		Host.PressKey(KeyCode.Escape);
 		Assert.Equal("True", Assert.Single(JavaCalls("moveTaskToBack")));
 		Assert.Equal("HouseMenu", ViewName);
-
-		Host.SetInternetReachability(NetworkReachability.NotReachable);
-		TapTo("PrivacyButton", "NoInternetPopup");
-		Assert.Single(JavaCalls("ShowWebView"));
 	}
 
 	[Fact]

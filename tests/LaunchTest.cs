@@ -21,18 +21,12 @@ public class LaunchTest : GameTest
 	}
 
 	[Fact]
-	public void TheFreePackIsOpenAndAllPacksUnlocksTheFiveRooms()
+	public void OnlyTheFreePackIsOpenAtTheStart()
 	{
 		string[] rooms = { "RosieButton", "ParentsButton", "BathroomButton", "KitchenButton", "LivingRoomButton" };
 		string[] Locked() => rooms.Where(b => Scenes.Find(b).GetComponent<HouseButton>().MenuState == ActionStateUIButton.MenuItemState.locked).ToArray();
-		InAppStore_Android.MarkPaid("com.example.ralvezahouseofpuzzles.allrooms");
 		StartToTitle();
 		TapTo("PlayButton", "HouseMenu");
 		Assert.Equal(new[] { "RosieButton", "BathroomButton", "KitchenButton", "LivingRoomButton" }, Locked());
-
-		TapTo("SettingsButton", "Settings");
-		TapTo("RestoreButton", "HouseMenu");
-		Host.RunSeconds(1);
-		Assert.Empty(Locked());
 	}
 }

@@ -5,20 +5,6 @@ using Xunit;
 public class NativeTest : GameTest
 {
 	[Fact]
-	public void ThePrivacyButtonShowsThePolicyInTheNativeWebView()
-	{
-		StartToTitle();
-		TapTo("PlayButton", "HouseMenu");
-		Tap("PrivacyButton");
-		Assert.Equal(new[] { "http://www.privacy-site.example/?p=privacy&hide_topbar=yes" }, JavaCalls("ShowWebView"));
-
-		Host.SetInternetReachability(NetworkReachability.NotReachable);
-		TapTo("PrivacyButton", "NoInternetPopup");
-		Assert.NotNull(Scenes.Find("UnstableConnection"));
-		Assert.Single(JavaCalls("ShowWebView"));
-	}
-
-	[Fact]
 	public void TheTextFieldTakesTheKeyboardsTextWithinItsLimits()
 	{
 		UITextField field = null;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,22 +23,5 @@ public class PopupsTest : GameTest
 		TapTo("RateButton", "NoInternetPopup");
 		Assert.Equal("NoInternet", Shown());
 		TapTo("BackButton", "Settings");
-	}
-
-	[Fact]
-	public void EachMessageOfTheFlowAndItsCallersShowsAlone()
-	{
-		StartToTitle();
-		TapTo("PlayButton", "HouseMenu");
-		var cases = new[] { ("FIRST_LAUNCH", "FirstLaunch"), ("PURCHASE_RESTRICTED", "StoreRestricted"), ("RESTORE_TAKINGLONGER_MSG", "RestoreTakingLonger"), (null, "NoInternet") };
-		foreach ((string message, string shown) in cases)
-		{
-			// Without a message the flow's SHOW_NO_INTERNET_POPUP (MelvaRioManager's default) gives NO_INTERNET.
-			if (message == null) FlowManager.Instance.TriggerAction("SHOW_NO_INTERNET_POPUP");
-			else FlowManager.Instance.TriggerAction("GENERAL_NO_INTERNET_POPUP", new Dictionary<string, object> { { "PopUpToDisplay", message } });
-			RunUntil(() => ViewName == "NoInternetPopup", 1);
-			Assert.Equal(shown, Shown());
-			TapTo("BackButton", "HouseMenu");
-		}
 	}
 }

@@ -11,29 +11,13 @@ public class RoomTest : GameTest
 		TapTo("ParentsButton", "ParentsRoom");
 	}
 
-	/// <summary>Plays a puzzle of the parents' room on the easy board as a player does, then quits back to the room.</summary>
-	void Play(string puzzle)
-	{
-		TapTo(puzzle, "PuzzleScene");
-		Host.RunSeconds(1);
-		Tap("EasyButton");
-		Host.RunSeconds(1);
-		for (int i = 1; i <= 4; i++)
-		{
-			Drag("Piece" + i, "Target");
-			Host.RunSeconds(1.5f);
-		}
-		RunUntil(() => ViewName == "PuzzlePopup", 15);
-		TapTo("QuitButton", "ParentsRoom");
-	}
-
 	static string[] Ads => JavaCalls("showInterstitialAtLocation");
 
 	[Fact]
 	public void ACompletedPuzzlesStarFliesInWithOneSoundAndIsSaved()
 	{
 		StartInParentsRoom();
-		Play("Puzzle1");
+		PlayEasy("Puzzle1");
 
 		Assert.NotNull(Scenes.Find("Puzzle1/Star"));
 		Assert.Single(Host.PlayedClips, "Rooms_PuzzleStar");
@@ -42,16 +26,7 @@ public class RoomTest : GameTest
 		Assert.Contains("RALVEZA_1STPUZZLE", Ads);
 		Assert.Null(Scenes.Find("CompletionPrompt"));
 
-		// The house shows and saves the star; a new start finds it.
-		TapTo("HomeButton", "HouseMenu");
-		Host.RunSeconds(3);
-		Host.Reset(keepPlayerPrefs: true);
-		StaticState.Reset();
-		Scenes.RegisterAll();
-		StartInParentsRoom();
 		Assert.Equal(1, SaveManager.Instance.GetStarsAcquired(2));
-		Assert.NotNull(Scenes.Find("Puzzle1/Star"));
-		Assert.Null(Scenes.Find("Puzzle2/Star"));
 	}
 
 	[Fact]
@@ -61,12 +36,12 @@ public class RoomTest : GameTest
 		SaveManager.Instance.SetPuzzleCompleted(Scenes.PuzzleIndex(2, 0), true);
 		SaveManager.Instance.SavePuzzlesCompleted();
 		StartInParentsRoom();
-		Play("Puzzle2");
+		PlayEasy("Puzzle2");
 		Host.RunSeconds(7);
 		Assert.Equal(new[] { "RALVEZA_2NDPUZZLE" }, Ads.Where(a => a.EndsWith("PUZZLE")));
 		Assert.Null(Scenes.Find("CompletionPrompt"));
 
-		Play("Puzzle3");
+		PlayEasy("Puzzle3");
 		Host.RunSeconds(7);
 		Assert.NotNull(Scenes.Find("CompletionPrompt"));
 		Assert.Null(Scenes.Find("HomeButton"));

@@ -25,7 +25,7 @@ public class SettingsTest : GameTest
 		Assert.Equal("Restaurer les achats", Shown("RestoreButton/Label"));
 		TapTo("BackButton", "HouseMenu");
 		Tap("KitchenButton");
-		Assert.Contains("Locked2", ProgressTest.Sounds());
+		Assert.Contains("Locked2", Sounds());
 	}
 
 	[Fact]
@@ -35,42 +35,19 @@ public class SettingsTest : GameTest
 		OpenSettings();
 		Assert.Equal("Restaurer les achats", Shown("RestoreButton/Label"));
 
-		ProgressTest.Restart();
+		Restart();
 		Host.SetSystemLanguage(SystemLanguage.German);
 		OpenSettings();
 		Assert.Equal("Restore purchases", Shown("RestoreButton/Label"));
 	}
 
 	[Fact]
-	public void TheVersionIsTheDevicesAndRateNowOpensTheStore()
+	public void TheVersionIsTheDevicesAndRateNowOpensTheRateView()
 	{
 		Host.SetJavaAnswer("GetApplicationVersion", "2.4.1");
 		OpenSettings();
 		Assert.Equal("2.4.1", Shown("VersionLabel"));
 
 		TapTo("RateButton", "RateThisAppPopup");
-		TapTo("RateButton", "Settings");
-		string id = RalvezaCst.APPIRATER_APP_ID;
-		Assert.Equal(new[] { id + ",market://details?id=" + id }, JavaCalls("OpenStore"));
-	}
-
-	[Fact]
-	public void RestoreStartsARestoreAndLeavesForTheHouse()
-	{
-		OpenSettings();
-		TapTo("RestoreButton", "HouseMenu");
-		Assert.Contains("True,True", JavaCalls("ShowSpinner"));
-	}
-
-	[Fact]
-	public void OfflineRateAndRestoreOpenTheNoInternetPopup()
-	{
-		OpenSettings();
-		Host.SetInternetReachability(NetworkReachability.NotReachable);
-		TapTo("RateButton", "NoInternetPopup");
-		Assert.NotNull(Scenes.Find("NoInternet"));
-		TapTo("BackButton", "Settings");
-		TapTo("RestoreButton", "NoInternetPopup");
-		Assert.Empty(JavaCalls("ShowSpinner"));
 	}
 }

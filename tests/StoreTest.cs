@@ -23,15 +23,6 @@ public abstract class StoreGameTest : GameTest, IObserver
 		TapTo("PlayButton", "HouseMenu");
 	}
 
-	/// <summary>Quits and starts the game again on the same device: only what was saved is kept.</summary>
-	protected void Restart()
-	{
-		Host.Reset(keepPlayerPrefs: true);
-		StaticState.Reset();
-		Scenes.RegisterAll();
-		StartToTitle();
-	}
-
 	/// <summary>Types the code the gate shows in words (or, not right, another digit for each).</summary>
 	protected static void TypeGateCode(bool right = true)
 	{
@@ -57,6 +48,30 @@ public abstract class StoreGameTest : GameTest, IObserver
 
 public class StoreTest : StoreGameTest
 {
+	[Fact]
+	public void TheSliderGateBuysOnlyOnAFullSlide()
+	{
+		Scenes.UseSliderGate();
+		StartToHouse();
+		TapTo("StoreButton", "Store");
+		TapTo("KitchenPack/BuyButton", "PurchaseVerificationPopup");
+		Vector2 knob = Scenes.ScreenPoint("Knob");
+		Host.Drag(knob.x, knob.y, knob.x + 200, knob.y);
+		Host.RunSeconds(1);
+
+		Assert.Contains("LogEvent(StoreScreen_KitchenPack_SliderPopup_SlideUncomplete)", FlurryTracking.Calls);
+		Assert.Equal("PurchaseVerificationPopup", ViewName);
+		Assert.Empty(m_Heard);
+
+		knob = Scenes.ScreenPoint("Knob");
+		Host.Drag(knob.x, knob.y, knob.x + 400, knob.y);
+		RunUntil(() => ViewName == "Store", 3);
+		Host.RunFrames(2);
+
+		Assert.Contains("LogEvent(StoreScreen_KitchenPack_SliderPopup_Success)", FlurryTracking.Calls);
+		Assert.Equal(new[] { "KitchenPack Purchase_Failed" }, m_Heard);
+	}
+
 	[Fact]
 	public void TheGateAsksAgainOnAWrongCodeAndTheUnpaidBillingKeepsThePackLocked()
 	{
@@ -101,6 +116,7 @@ public class StoreTest : StoreGameTest
 		PlayerPrefs.SetString("REAL_STORE_BathroomPack_UNLOCKED", saved);
 		PlayerPrefs.SetString("IN_APP_STORE_BathroomPack_PURCHASED", PlayerPrefs.GetString("IN_APP_STORE_KitchenPack_PURCHASED"));
 		Restart();
+		StartToTitle();
 		TapTo("PlayButton", "HouseMenu");
 
 		Assert.False(Locked("KitchenButton"));

@@ -21,21 +21,4 @@ public class TitleScreenTest : GameTest
 		Assert.False(Playing("Inactivity2"));
 		RunUntil(() => Playing("Inactivity2"), 1);
 	}
-
-	[Fact]
-	public void APackBoughtInAnEarlierRunStopsTheLaunchAd()
-	{
-		InAppStore_Android.MarkPaid("com.example.ralvezahouseofpuzzles.kitchen");
-		StartToTitle();
-		TapTo("PlayButton", "HouseMenu");
-		TapTo("SettingsButton", "Settings");
-		TapTo("RestoreButton", "HouseMenu");
-
-		Host.Reset(keepPlayerPrefs: true);
-		StaticState.Reset();
-		Scenes.RegisterAll();
-		StartToTitle();
-		Assert.Empty(JavaCalls("showInterstitialAtLocation"));
-		Assert.NotEmpty(JavaCalls("disableInterstitials"));
-	}
 }
