@@ -45,6 +45,9 @@ public class DownloadTest : StoreGameTest
 
 		Assert.Equal("0%", Scenes.Find("KitchenButton/LoadingBar/Percentage").GetComponent<TextMesh>().text);
 		Assert.False(DownloadableStore.Instance.IsProductDownloaded("KitchenPack"));
+		Tap("KitchenButton");
+		Host.RunSeconds(1);
+		Assert.Equal("HouseMenu", ViewName);
 		release.Set();
 		RunUntil(() => { Thread.Sleep(10); return m_Heard.Contains("KitchenPack Download_Completed"); }, 10);
 		listener.Stop();

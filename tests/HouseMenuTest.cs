@@ -1,7 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -71,43 +67,6 @@ public class HouseMenuTest : GameTest
 		Host.RunSeconds(1);
 		Assert.Equal(0, star1.color.a);
 		Assert.Equal(2, SaveManager.Instance.GetPreviousStarsAcquired(2));
-	}
-
-	[Fact]
-	public void APackDownloadingAtStartShowsItsBarAndItsRoomOpensOnceItIsDone()
-	{
-		// An earlier run bought the kitchen; the pack server on 127.0.0.1 sends its bundle when the test lets it.
-		SaveManager.Instance.AddEncryptedKey("REAL_STORE_KitchenPack_UNLOCKED");
-		SaveManager.Instance.Save("REAL_STORE_KitchenPack_UNLOCKED", 1);
-		var free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-		free.Stop();
-		var send = new TaskCompletionSource<bool>();
-		using var server = new HttpListener();
-		server.Prefixes.Add(address);
-		server.Start();
-		Task.Run(async () =>
-		{
-			while (true)
-			{
-				HttpListenerContext request = await server.GetContextAsync();
-				_ = send.Task.ContinueWith(_ => request.Response.Close());
-			}
-		});
-		Scenes.Launch();
-		DownloadableStore.Instance.ProductAddress = address + "Products.xml";
-		RunUntil(() => ViewName == "TitleScreen", 10);
-		TapTo("PlayButton", "HouseMenu");
-
-		Assert.Equal("0%", Scenes.Find("KitchenButton/LoadingBar/Percentage").GetComponent<TextMesh>().text);
-		Tap("KitchenButton");
-		Host.RunSeconds(1);
-		Assert.Equal("HouseMenu", ViewName);
-
-		send.SetResult(true);
-		RunUntil(() => { Thread.Sleep(5); return Scenes.Find("KitchenButton/LoadingBar") == null; }, 10);
-		TapTo("KitchenButton", "KitchenRoom");
 	}
 
 	[Fact]
