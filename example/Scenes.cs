@@ -187,13 +187,11 @@ public static class Scenes
 		b._LockComponents = new[] { Sprite("Lock", b.gameObject).transform };
 		b.m_LockedAudio = Clips("VO/House/Locked");
 		b.m_UnlockedAudio = Clips("VO/House/Unlocked");
-		b.m_StarsUnlockedAudio = Clips("VO/House/StarsUnlocked");
 		b.m_LockedUIAudio = Clip("SFX/House/Locked");
 		b.m_UnlockedUIAudio = Clip("SFX/House/Unlocked");
 		if (b.m_Product != "")
 		{
-			GameObject bar = Obj("LoadingBar", b.gameObject, 0, -40);
-			bar.AddComponent<MeshRenderer>();
+			GameObject bar = Drawn("LoadingBar", b.gameObject, 0, -40);
 			var loading = bar.AddComponent<LoadingBar>();
 			loading.MinAnchor = Obj("Min", bar, -100).transform;
 			loading.MaxAnchor = Obj("Max", bar, 100).transform;
@@ -273,10 +271,8 @@ public static class Scenes
 		BoxCollider target = Obj("Target", c, -150, -20).AddComponent<BoxCollider>();
 		target.size = new Vector3(600, 480, 1000);
 		controller.m_Target = target;
-		controller.m_Video = Obj("Video", c, -150, -20);
-		controller.m_Video.AddComponent<MeshRenderer>();
-		controller.m_VideoFade = Obj("VideoFade", c, -150, -20);
-		controller.m_VideoFade.AddComponent<MeshRenderer>();
+		controller.m_Video = Drawn("Video", c, -150, -20);
+		controller.m_VideoFade = Drawn("VideoFade", c, -150, -20);
 		controller.m_Sparkles = Obj("Sparkles", c, -150, -20).AddComponent<ParticleSystem>();
 		controller.m_EasyPuzzle = Board("EasyBoard", c, 2, 2);
 		controller.m_MediumPuzzle = Board("MediumBoard", c, 3, 2);
@@ -315,12 +311,10 @@ public static class Scenes
 			GameObject go = Obj("Piece" + (i + 1), board, 300 + i % 2 * 120, 180 - i / 2 * 110);
 			go.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
 			var piece = go.AddComponent<PuzzlePiece>();
-			piece._pieceId = i;
 			piece.m_SFX_OnGrab = Clip("SFX/PuzzleScene/PieceGrab");
 			piece.m_SFX_NotOnTarget = Clip("SFX/PuzzleScene/PieceNotOnTarget");
-			piece.m_PieceRender = Obj("Render", go, 240 - (i % cols + 0.5f) * 480 / cols, (i / cols + 0.5f) * 360 / rows - 180);
+			piece.m_PieceRender = Drawn("Render", go, 240 - (i % cols + 0.5f) * 480 / cols, (i / cols + 0.5f) * 360 / rows - 180);
 			piece.m_PieceRender.AddComponent<MeshFilter>();
-			piece.m_PieceRender.AddComponent<MeshRenderer>();
 		}
 		return board;
 	}
@@ -491,19 +485,17 @@ public static class Scenes
 		return go;
 	}
 
-	static tk2dSprite Sprite(string name, GameObject parent, float x = 0, float y = 0)
+	/// <summary>An object with a (blank) MeshRenderer.</summary>
+	static GameObject Drawn(string name, GameObject parent, float x = 0, float y = 0)
 	{
 		GameObject go = Obj(name, parent, x, y);
 		go.AddComponent<MeshRenderer>();
-		return go.AddComponent<tk2dSprite>();
+		return go;
 	}
 
-	static TextMesh Text(string name, GameObject parent, float x, float y)
-	{
-		GameObject go = Obj(name, parent, x, y);
-		go.AddComponent<MeshRenderer>();
-		return go.AddComponent<TextMesh>();
-	}
+	static tk2dSprite Sprite(string name, GameObject parent, float x = 0, float y = 0) => Drawn(name, parent, x, y).AddComponent<tk2dSprite>();
+
+	static TextMesh Text(string name, GameObject parent, float x, float y) => Drawn(name, parent, x, y).AddComponent<TextMesh>();
 
 	/// <summary>A button: a blank sprite with a collider of w x h (local units) that takes the taps.</summary>
 	static T Button<T>(string name, GameObject parent, float x, float y, float w = 160, float h = 80, int id = 0) where T : UIButton

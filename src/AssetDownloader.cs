@@ -59,8 +59,7 @@ public class AssetDownloader : MonoBehaviour
 
 	/// <summary>
 	/// Called once the store's products are registered. With no address set, the store's files are
-	/// looked for in a "Server" folder of this device's data path. Online, the unlocked packs not yet
-	/// on the device are fetched.
+	/// looked for in a "Server" folder of this device's data path.
 	/// </summary>
 	public void Init()
 	{
@@ -68,6 +67,14 @@ public class AssetDownloader : MonoBehaviour
 		{
 			DownloadableStore.Instance.ProductAddress = "file://" + Path.Combine(Application.persistentDataPath, "Server/Products.xml");
 		}
+		DownloadPendingProducts();
+	}
+
+	/// <summary>
+	/// Online, the unlocked packs not yet on the device are fetched.
+	/// </summary>
+	public void DownloadPendingProducts()
+	{
 		if (LandanoInternetReachability.Instance.IsInternetReachable)
 		{
 			foreach (string productName in m_LocalDownloadPaths.Keys)

@@ -110,11 +110,6 @@ public class AudioManager : MonoBehaviour
 		}
 	}
 
-	public void PlaySFX(string resourcePath)
-	{
-		PlaySFX(Resources.Load(resourcePath) as AudioClip);
-	}
-
 	/// <summary>
 	/// Without stopPrevious, a UI sound already playing goes on under the new one.
 	/// </summary>

@@ -1,27 +1,26 @@
 using UnityEngine;
 
 /// <summary>
-/// Plain base of the touch components: ties a TouchHandler to an owner (a component or a GameObject)
-/// whose collider receives the touches.
+/// Plain base of the touch components: ties a TouchHandler to an owner component whose collider
+/// receives the touches.
 /// </summary>
 public class BaseTouchComponent
 {
 	protected TouchHandler m_TouchHandler = new TouchHandler();
 
-	private object m_Owner;
+	private Component m_Owner;
 
 	public BaseTouchComponent(object owner)
 	{
-		m_Owner = owner;
+		m_Owner = owner as Component;
 	}
 
+	/// <summary>
+	/// Null once the owner is destroyed.
+	/// </summary>
 	public GameObject Owner
 	{
-		get
-		{
-			Component component = m_Owner as Component;
-			return component != null ? component.gameObject : m_Owner as GameObject;
-		}
+		get { return m_Owner != null ? m_Owner.gameObject : null; }
 	}
 
 	public void RegisterTouchComponent(TouchHandler.Priority priority)

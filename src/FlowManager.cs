@@ -14,7 +14,6 @@ public class FlowManager : MonoBehaviour
 {
 	private const string FROM_KEY = "FROM";
 	private const string ACTION_KEY = "ACTION";
-	private const string CALLER_KEY = "CALLER_OBJECT";
 	private const string PREVIOUS_VIEW = "PREVIOUS";
 
 	private class OpenedView
@@ -120,7 +119,7 @@ public class FlowManager : MonoBehaviour
 		parameters[ACTION_KEY] = action;
 		if (caller != null)
 		{
-			parameters[CALLER_KEY] = caller;
+			parameters[RalvezaCst.CALLER_PARAM] = caller;
 		}
 
 		// The view may have opened or closed a view itself.

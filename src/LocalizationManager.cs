@@ -58,7 +58,7 @@ public class LocalizationManager
 
 	public void InitWithSavedLanguage()
 	{
-		m_LanguageIndex = Math.Max(0, Array.IndexOf(LANGUAGES, SaveManager.Instance.CurrentLanguageCode));
+		m_LanguageIndex = Array.IndexOf(LANGUAGES, SaveManager.Instance.CurrentLanguageCode);
 	}
 
 	/// <summary>

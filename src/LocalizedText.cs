@@ -1,26 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows in this object's TextMesh the string LocalizationManager has for m_Key, and shows it again
-/// when the language changes.
+/// Shows in this object's TextMesh the string LocalizationManager has for m_Key. A language change
+/// reloads the view (SettingsMenu), so the text is set on Start and by SetKey.
 /// </summary>
 public class LocalizedText : MonoBehaviour
 {
 	public string m_Key = string.Empty;
 
-	private string m_Language;
-
 	private void Start()
 	{
 		Refresh();
-	}
-
-	private void Update()
-	{
-		if (LocalizationManager.Instance.Language != m_Language)
-		{
-			Refresh();
-		}
 	}
 
 	public void SetKey(string key)
@@ -36,7 +26,6 @@ public class LocalizedText : MonoBehaviour
 
 	private void Refresh()
 	{
-		m_Language = LocalizationManager.Instance.Language;
 		TextMesh textMesh = GetComponent<TextMesh>();
 		if (textMesh != null && !string.IsNullOrEmpty(m_Key))
 		{

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// Starts the download of every unlocked pack not yet on the device whenever the connection comes
 /// back, and shows each finished download on the house menu.
@@ -23,20 +21,6 @@ public class PackageStoreDownloadObserver : IObserver
 
 	private void OnInternetStatusChanged(bool isReachable)
 	{
-		if (isReachable)
-		{
-			DownloadPendingProducts();
-		}
-	}
-
-	private void DownloadPendingProducts()
-	{
-		foreach (DownloadableStoreProduct product in new List<DownloadableStoreProduct>(DownloadableStore.Instance.m_StoreProducts.Values))
-		{
-			if (product.IsUnlocked && product.IsDownloadable && !product.IsDownloaded)
-			{
-				DownloadableStore.Instance.DownloadProduct(product.ProductName);
-			}
-		}
+		AssetDownloader.Instance.DownloadPendingProducts();
 	}
 }

@@ -74,7 +74,7 @@ public class TouchHandler
 		foreach (Touch touch in Input.touches)
 		{
 			Vector3 world = camera.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 0f));
-			TouchEvent evt = new TouchEvent(touch.fingerId, touch.position, world);
+			TouchEvent evt = new TouchEvent(touch.fingerId, world);
 			if (touch.phase == TouchPhase.Began)
 			{
 				Begin(evt);

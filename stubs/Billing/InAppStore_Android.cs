@@ -2,8 +2,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Same calls and callbacks as InAppStore_Default, without the payment: only MarkPaid, which is
-/// meant for tests alone, lets a purchase complete or a restore return a product.
+/// The calls and callbacks of InAppStore_Default that InAppStore uses, without the payment: only
+/// MarkPaid, which is meant for tests alone, lets a purchase complete or a restore return a product.
 /// </summary>
 public static class InAppStore_Android
 {
@@ -36,10 +36,6 @@ public static class InAppStore_Android
 			m_InAppStore.PurchaseFailed(productId);
 		}
 		m_InAppStore.PurchaseTransactionOver();
-	}
-
-	public static void CancelPurchase()
-	{
 	}
 
 	public static void RestorePurchases()

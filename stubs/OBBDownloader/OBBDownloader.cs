@@ -41,13 +41,10 @@ public class OBBDownloader
 	}
 
 	/// <summary>
-	/// The licence key given to Init; kept, never verified.
+	/// The licence key is not used: no licence is checked.
 	/// </summary>
-	public string PublicKey { get; private set; }
-
 	public void Init(string base64PublicKey)
 	{
-		PublicKey = base64PublicKey;
 	}
 
 	/// <summary>

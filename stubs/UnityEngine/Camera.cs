@@ -5,31 +5,23 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		float? m_Aspect;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-		public float depth;
-		public int cullingMask = -1;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 
 		public static Camera main
 		{
 			get
 			{
 				foreach (GameObject go in Engine.s_Objects)
-					if (go.CompareTag("MainCamera") && go.activeInHierarchy)
+					if (go.tag == "MainCamera" && go.activeInHierarchy)
 						foreach (Component c in go.m_Components)
 							if (c is Camera cam && cam.enabled && !cam.m_Destroyed) return cam;
 				return null;
 			}
 		}
-		public float aspect { get => m_Aspect ?? (float)Screen.width / Screen.height; set => m_Aspect = value; }
-		public void ResetAspect() => m_Aspect = null;
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
+		public float aspect => (float)Screen.width / Screen.height;
 
 		/// <summary>Half the view's height in world units at the given distance in front of the camera.</summary>
 		float HalfHeight(float distance) => orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
@@ -52,7 +44,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 
 		/// <summary>World-space bounds; empty when the collider is disabled or its object inactive, as in the engine.</summary>
 		public Bounds bounds => enabled && gameObject.activeInHierarchy ? LocalBounds().ToWorld(transform) : new Bounds(Vector3.zero, Vector3.zero);

@@ -12,10 +12,9 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> s_Objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
-		internal static readonly List<(Object obj, float time)> s_DestroyQueue = new List<(Object, float)>();
+		internal static readonly List<Object> s_DestroyQueue = new List<Object>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static readonly List<AsyncOperation> s_Pending = new List<AsyncOperation>();
-		internal static readonly List<(string name, bool additive)> s_PendingLoads = new List<(string, bool)>();
 		internal static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 		internal static int s_DeferDepth, s_AssetMode;
@@ -51,7 +50,6 @@ namespace UnityEngine
 			if (go.activeInHierarchy && !c.m_Awoken)
 			{
 				c.m_Awoken = true;
-				c.EngineAwake();
 				Call(c, "Awake");
 			}
 			if (!(c is Behaviour b) || b.m_Destroyed) return;
@@ -64,8 +62,7 @@ namespace UnityEngine
 			else if (!live && b.m_Live)
 			{
 				b.m_Live = false;
-				if (!go.activeInHierarchy && b is MonoBehaviour mb) StopCoroutines(mb, co => co.m_Invoke == null);
-				Call(b, "OnDisable");
+				if (!go.activeInHierarchy && b is MonoBehaviour mb) StopCoroutines(mb, _ => true);
 			}
 		}
 
@@ -146,7 +143,6 @@ namespace UnityEngine
 			object y = c.m_Routine.Current;
 			c.m_Wait = y;
 			c.m_Frame = Time.frameCount;
-			c.m_EndOfFrame = y is WaitForEndOfFrame;
 			c.m_WaitedForWww = false;
 			if (y is WaitForSeconds w) c.m_WakeTime = Time.time + w.m_Seconds;
 			else if (y is IEnumerator e) c.m_Wait = StartCoroutine(c.m_Owner, e, null);
@@ -166,19 +162,13 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine c in s_Coroutines.ToArray())
 			{
 				if (c.m_Done) continue;
-				if (Object.IsNull(c.m_Owner)) { c.m_Done = true; continue; }
-				if (c.m_Invoke != null)
-				{
-					if (endOfFrame || Time.time < c.m_WakeTime) continue;
-					if (c.m_Rate > 0f) c.m_WakeTime += c.m_Rate; else c.m_Done = true;
-					Call(c.m_Owner, c.m_Invoke);
-				}
-				else if (c.m_EndOfFrame == endOfFrame && (endOfFrame || Ready(c))) Step(c);
+				if (Object.IsNull(c.m_Owner)) c.m_Done = true;
+				else if (Ready(c)) Step(c);
 			}
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
@@ -202,26 +192,18 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (mb.m_Live && !mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); }
 				float dt = Time.deltaTime, now = Time.time;
-				while (Time.fixedTime + Time.fixedDeltaTime <= now)
+				while (Time.s_FixedTime + Time.kFixedDeltaTime <= now)
 				{
-					Time.time = Time.fixedTime += Time.fixedDeltaTime;
-					Time.deltaTime = Time.fixedDeltaTime;
+					Time.time = Time.s_FixedTime += Time.kFixedDeltaTime;
+					Time.deltaTime = Time.kFixedDeltaTime;
 					RunMessage("FixedUpdate");
 				}
 				Time.deltaTime = dt;
 				Time.time = now;
 				RunMessage("Update");
-				RunCoroutines(false);
-				RunMessage("LateUpdate");
+				RunCoroutines();
 				RunMessage("OnGUI");
-				RunCoroutines(true);
 				DestroyDue();
-				while (s_PendingLoads.Count > 0)
-				{
-					var (name, additive) = s_PendingLoads[0];
-					s_PendingLoads.RemoveAt(0);
-					DoLoad(name, additive);
-				}
 			}
 			finally { s_InFrame = false; }
 		}
@@ -235,12 +217,11 @@ namespace UnityEngine
 		// ---- destroy ----
 		static void DestroyDue()
 		{
-			while (true)
+			while (s_DestroyQueue.Count > 0)
 			{
-				var due = s_DestroyQueue.Where(e => e.time <= Time.time).ToList();
-				if (due.Count == 0) return;
-				s_DestroyQueue.RemoveAll(e => e.time <= Time.time);
-				foreach (var e in due) DestroyNow(e.obj);
+				Object[] due = s_DestroyQueue.ToArray();
+				s_DestroyQueue.Clear();
+				foreach (Object o in due) DestroyNow(o);
 			}
 		}
 
@@ -250,9 +231,6 @@ namespace UnityEngine
 			if (o is GameObject go)
 			{
 				List<GameObject> all = Tree(go).ToList();
-				foreach (GameObject g in all)
-					foreach (Behaviour b in g.m_Components.OfType<Behaviour>().ToArray())
-						if (b.m_Live) { b.m_Live = false; Call(b, "OnDisable"); }
 				foreach (GameObject g in all)
 					foreach (Component c in g.m_Components.ToArray())
 						if (c.m_Awoken && !c.m_Destroyed) Call(c, "OnDestroy");
@@ -268,7 +246,6 @@ namespace UnityEngine
 				Debug.LogError($"Can't destroy Transform component of '{t.name}'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
 			else if (o is Component c)
 			{
-				if (c is Behaviour b && b.m_Live) { b.m_Live = false; Call(b, "OnDisable"); }
 				if (c.m_Awoken) Call(c, "OnDestroy");
 				c.m_GameObject.m_Components.Remove(c);
 				Forget(c);
@@ -287,52 +264,23 @@ namespace UnityEngine
 		}
 
 		// ---- scenes ----
-		internal static void LoadLevel(string name, bool additive)
+		/// <summary>Builds a registered scene over the others (additive) on the next frame.</summary>
+		internal static AsyncOperation LoadLevelAsync(string name)
 		{
-			if (!s_Scenes.ContainsKey(name)) Debug.LogError($"Level '{name}' (-1) couldn't be loaded because it has not been added to the build settings.");
-			else if (s_InFrame) s_PendingLoads.Add((name, additive));
-			else DoLoad(name, additive);
-		}
-
-		internal static AsyncOperation LoadLevelAsync(string name, bool additive)
-		{
-			if (!s_Scenes.ContainsKey(name))
+			if (!s_Scenes.TryGetValue(name, out Action build))
 			{
-				LoadLevel(name, additive);
+				Debug.LogError($"Level '{name}' (-1) couldn't be loaded because it has not been added to the build settings.");
 				return null;
 			}
-			var op = new AsyncOperation { m_Action = () => DoLoad(name, additive) };
+			var op = new AsyncOperation { m_Action = () => Build(build) };
 			s_Pending.Add(op);
 			return op;
-		}
-
-		static void DoLoad(string name, bool additive)
-		{
-			if (!additive)
-			{
-				foreach (GameObject go in s_Objects.Where(g => g.transform.m_Parent == null && !g.m_DontDestroy).ToArray()) DestroyNow(go);
-				Application.s_LoadedLevelName = name;
-				Time.s_LevelLoadTime = Time.time;
-			}
-			Build(s_Scenes[name]);
-		}
-
-		internal static void MakeAsset(GameObject root)
-		{
-			root.transform.SetParent(null, true);
-			foreach (GameObject g in Tree(root).ToArray())
-			{
-				g.m_Asset = true;
-				s_Objects.Remove(g);
-				foreach (MonoBehaviour mb in g.m_Components.OfType<MonoBehaviour>()) s_Behaviours.Remove(mb);
-			}
 		}
 
 		// ---- Instantiate ----
 		internal static Object Clone(Object original, Vector3? position, Quaternion rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (!(original is GameObject) && !(original is Component)) return original.CloneAsset();
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject root = CloneTree(src, null, map);
@@ -416,7 +364,6 @@ namespace UnityEngine
 			s_DestroyQueue.Clear();
 			s_Coroutines.Clear();
 			s_Pending.Clear();
-			s_PendingLoads.Clear();
 			s_Scenes.Clear();
 			s_Prefabs.Clear();
 			s_DeferDepth = s_AssetMode = 0;

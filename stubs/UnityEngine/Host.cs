@@ -15,49 +15,36 @@ namespace UnityEngine
 			Engine.Reset();
 			Time.Reset();
 			Input.Reset();
-			Screen.width = 1024;
-			Screen.height = 768;
-			Application.s_LoadedLevelName = "";
 			Application.s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.s_Language = SystemLanguage.English;
 			Application.s_OpenedUrls.Clear();
 			AudioSource.s_Played.Clear();
-			Application.s_QuitRequested = false;
 			Application.targetFrameRate = -1;
 			AndroidJavaObject.s_Calls.Clear();
 			AndroidJavaObject.s_Answers.Clear();
 			Debug.s_Lines.Clear();
 			Debug.s_OnLog = null;
 			Resources.s_Loaded.Clear();
-			Resources.s_ClipLengths.Clear();
 			TouchScreenKeyboard.s_Current = null;
 			TouchScreenKeyboard.hideInput = false;
-			Random.seed = 0;
+			Random.Reset();
 			if (!keepPlayerPrefs && File.Exists(PlayerPrefs.FilePath)) File.Delete(PlayerPrefs.FilePath);
 			PlayerPrefs.Unload();
 		}
 
 		/// <summary>Runs a builder with Awake/OnEnable held back until it returns, as when the engine loads a scene.</summary>
 		public static void Build(Action build) => Engine.Build(build);
-		/// <summary>A scene that Application.LoadLevel(Additive)(Async) builds by name.</summary>
+		/// <summary>A scene that Application.LoadLevelAdditiveAsync builds by name.</summary>
 		public static void RegisterScene(string name, Action build) => Engine.s_Scenes[name] = build;
 		/// <summary>Builds a prefab (outside the scene, no Awake) that Resources.Load(path) returns.</summary>
-		public static GameObject RegisterPrefab(string resourcesPath, Func<GameObject> build)
+		public static void RegisterPrefab(string resourcesPath, Func<GameObject> build)
 		{
 			Engine.s_AssetMode++;
-			try { return Engine.s_Prefabs[resourcesPath] = build(); }
+			try { Engine.s_Prefabs[resourcesPath] = build(); }
 			finally { Engine.s_AssetMode--; }
 		}
-		/// <summary>Takes an object out of the scene to serve as the prefab at that path.</summary>
-		public static void RegisterPrefab(string resourcesPath, GameObject prefab)
-		{
-			Engine.MakeAsset(prefab);
-			Engine.s_Prefabs[resourcesPath] = prefab;
-		}
-		public static void SetClipLength(string resourcesPath, float seconds) => Resources.s_ClipLengths[resourcesPath] = seconds;
 
 		public static string ResourcesPath { get => Resources.s_Root; set => Resources.s_Root = value; }
-		public static string DataPath { get => Application.s_DataPath; set => Application.s_DataPath = value; }
 		/// <summary>Where PlayerPrefs are kept (Application.persistentDataPath); changing it rereads them from there.</summary>
 		public static string PersistentDataPath
 		{
@@ -93,28 +80,21 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			Input.s_NextDown.Add(key);
-			Frame();
-			Input.s_NextUp.Add(key);
-			Frame();
+			RunFrames(2);
 		}
 
 		public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused, true);
-		public static void Quit() => Engine.Broadcast("OnApplicationQuit");
-		public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 		public static void SetInternetReachability(NetworkReachability reachability) => Application.s_Reachability = reachability;
 		public static void SetSystemLanguage(SystemLanguage language) => Application.s_Language = language;
 
 		/// <summary>The open touch keyboard, if any; KeyboardInput types into it, and done closes it.</summary>
 		public static TouchScreenKeyboard Keyboard => TouchScreenKeyboard.s_Current;
-		public static void KeyboardInput(string text, bool done = false, bool canceled = false)
+		public static void KeyboardInput(string text, bool done = false)
 		{
 			TouchScreenKeyboard k = TouchScreenKeyboard.s_Current;
 			if (k == null) return;
 			k.text = text;
-			if (!done && !canceled) return;
-			k.done = done;
-			k.wasCanceled = canceled;
-			k.active = false;
+			if (done) k.active = false;
 		}
 
 		/// <summary>What the device's Java side answers to a method (by name) that returns a value, instead of the default.</summary>
@@ -124,7 +104,6 @@ namespace UnityEngine
 		public static IReadOnlyList<string> OpenedUrls => Application.s_OpenedUrls;
 		/// <summary>The names of the clips each AudioSource played (Play or PlayOneShot), in order.</summary>
 		public static IReadOnlyList<string> PlayedClips => AudioSource.s_Played;
-		public static bool QuitRequested => Application.s_QuitRequested;
 		public static IReadOnlyList<string> LogLines => Debug.s_Lines;
 		/// <summary>Each Debug line as it is written (cleared by Reset).</summary>
 		public static event Action<LogType, string> OnLog { add => Debug.s_OnLog += value; remove => Debug.s_OnLog -= value; }

@@ -13,16 +13,8 @@ namespace UnityEngine
 		[NonSerialized] string m_Name = "";
 
 		public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-		public int GetInstanceID() => m_Id;
 		public override string ToString() => IsNull(this) ? "null" : $"{name} ({GetType().FullName})";
 		public override int GetHashCode() => m_Id;
-		internal virtual Object CloneAsset()
-		{
-			var o = (Object)MemberwiseClone();
-			o.m_Id = --s_NextId;
-			o.m_Name = m_Name + "(Clone)";
-			return o;
-		}
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
 
 		internal static bool IsNull(Object o) => (object)o == null || o.m_Destroyed;
@@ -34,22 +26,17 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object x, Object y) => !(x == y);
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		/// <summary>Destroys the object at the end of the frame.</summary>
+		public static void Destroy(Object obj)
 		{
-			if (!IsNull(obj)) Engine.s_DestroyQueue.Add((obj, Time.time + t));
+			if (!IsNull(obj)) Engine.s_DestroyQueue.Add(obj);
 		}
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (!IsNull(go)) go.m_DontDestroy = true;
-		}
+		/// <summary>Nothing to do here: scenes are only loaded over the others (LoadLevelAdditiveAsync), so no load destroys an object.</summary>
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original) => Engine.Clone(original, null, default);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, default);
 
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -70,25 +57,14 @@ namespace UnityEngine
 
 	public class UnityException : Exception
 	{
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
-		public UnityException(string message, Exception inner) : base(message, inner) { }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-	}
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-		public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
 	}
 }

@@ -7,11 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class PlayerPrefsException : Exception
-	{
-		public PlayerPrefsException(string error) : base(error) { }
-	}
-
 	public sealed class PlayerPrefs
 	{
 		static Dictionary<string, object> s_Values;
@@ -30,8 +25,7 @@ namespace UnityEngine
 						string[] p = line.Split('\t');
 						if (p.Length != 3) continue;
 						string key = Unescape(p[1]), value = Unescape(p[2]);
-						s_Values[key] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture)
-							: p[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+						s_Values[key] = p[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
 					}
 				return s_Values;
 			}
@@ -50,19 +44,14 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{
 			File.WriteAllLines(FilePath, Values.Select(kv =>
-				(kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t" +
+				(kv.Value is int ? "i" : "s") + "\t" + Escape(kv.Key) + "\t" +
 				Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
 		}
 	}

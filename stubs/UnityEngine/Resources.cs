@@ -3,46 +3,35 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		internal byte[] m_Bytes = new byte[0];
-		public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-		public byte[] bytes => m_Bytes;
-		public override string ToString() => text;
+		public string text { get; internal set; }
 	}
 
 	public static class Resources
 	{
-		static readonly string[] kTextExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml" };
+		static readonly string[] kTextExtensions = { ".xml", ".txt" };
 		internal static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
-		internal static readonly Dictionary<string, float> s_ClipLengths = new Dictionary<string, float>();
 		internal static string s_Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-		/// <summary>A registered prefab, then a text file under the Resources folder, then (for art and audio) a blank placeholder.</summary>
+		/// <summary>A registered prefab, then a text file under the Resources folder, then a blank placeholder: a clip under Audio/, else a texture (nothing under Prefabs/).</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			// Like the engine, a path with an empty folder name ("a//b") names no asset.
 			if (path.Contains("//")) return null;
-			if (Engine.s_Prefabs.TryGetValue(path, out GameObject prefab))
-				return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
+			if (Engine.s_Prefabs.TryGetValue(path, out GameObject prefab)) return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : null;
 			if (s_Loaded.TryGetValue(path, out Object cached) && !Object.IsNull(cached) && systemTypeInstance.IsInstanceOfType(cached)) return cached;
 			Object found = LoadText(path);
-			if (found == null && !path.StartsWith("Prefabs/") && !typeof(GameObject).IsAssignableFrom(systemTypeInstance) && !typeof(Component).IsAssignableFrom(systemTypeInstance) && systemTypeInstance != typeof(TextAsset))
+			if (found == null && !path.StartsWith("Prefabs/"))
 			{
 				string name = path.Substring(path.LastIndexOf('/') + 1);
-				if (systemTypeInstance.IsAssignableFrom(typeof(AudioClip)) && (path.StartsWith("Audio/") || systemTypeInstance == typeof(AudioClip)))
-					found = new AudioClip(name, s_ClipLengths.TryGetValue(path, out float length) ? length : 1f);
-				else if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)))
-					found = new Texture2D(1, 1) { name = name };
-				else if (systemTypeInstance == typeof(Material))
-					found = new Material((Shader)null) { name = name };
+				found = path.StartsWith("Audio/") ? new AudioClip(name) : (Object)new Texture { name = name };
 			}
 			if (found == null || !systemTypeInstance.IsInstanceOfType(found)) return null;
 			return s_Loaded[path] = found;
@@ -51,7 +40,7 @@ namespace UnityEngine
 		static TextAsset LoadText(string path)
 		{
 			string file = kTextExtensions.Select(e => Path.Combine(s_Root, path + e)).FirstOrDefault(File.Exists);
-			return file == null ? null : new TextAsset { name = Path.GetFileNameWithoutExtension(file), m_Bytes = File.ReadAllBytes(file) };
+			return file == null ? null : new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file) };
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()
@@ -72,7 +61,7 @@ namespace UnityEngine
 			if (m_Destroyed) return null;
 			GameObject prefab = Engine.s_Prefabs.FirstOrDefault(kv => kv.Key == name || kv.Key.EndsWith("/" + name)).Value;
 			if (prefab != null) return prefab;
-			if (!m_Loaded.TryGetValue(name, out Object o)) m_Loaded[name] = o = new Texture2D(1, 1) { name = name };
+			if (!m_Loaded.TryGetValue(name, out Object o)) m_Loaded[name] = o = new Texture { name = name };
 			return o;
 		}
 		public void Unload(bool unloadAllLoadedObjects) => m_Destroyed = true;

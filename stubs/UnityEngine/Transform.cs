@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform (hierarchy, local and world position, rotation and scale).
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
@@ -17,42 +16,33 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value.Normalized(); }
-		public Transform parent { get => m_Parent; set => SetParent(value, true); }
+		/// <summary>Set, the object keeps its place, turn and size in the world.</summary>
+		public Transform parent
+		{
+			get => m_Parent;
+			set
+			{
+				if (value == (object)m_Parent) return;
+				Vector3 pos = position, scale = lossyScale;
+				Quaternion rot = rotation;
+				m_Parent?.m_Children.Remove(this);
+				m_Parent = value;
+				value?.m_Children.Add(this);
+				position = pos;
+				rotation = rot;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				if (Engine.s_DeferDepth == 0) Engine.Activate(gameObject);
+			}
+		}
 		public Transform root => m_Parent == null ? this : m_Parent.root;
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
-		public void SetParent(Transform parent) => SetParent(parent, true);
-		public void SetParent(Transform parent, bool worldPositionStays)
-		{
-			if (parent == (object)m_Parent) return;
-			Vector3 pos = position, scale = lossyScale;
-			Quaternion rot = rotation;
-			m_Parent?.m_Children.Remove(this);
-			m_Parent = parent;
-			parent?.m_Children.Add(this);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
-			if (Engine.s_DeferDepth == 0) Engine.Activate(gameObject);
-		}
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform found = null;
-				foreach (Transform c in t.m_Children) if (c.name == part) { found = c; break; }
-				if ((t = found) == null) return null;
-			}
-			return t;
-		}
+		/// <summary>The child of that name (a name, not a path: nothing here looks deeper).</summary>
+		public Transform Find(string name) => m_Children.FirstOrDefault(c => c.name == name);
 
 		public Vector3 position
 		{
@@ -80,11 +70,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-			else rotation = q * rotation;
-		}
+		public void Rotate(Vector3 eulerAngles) => localRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
 	}
 }

@@ -7,34 +7,33 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+		readonly string m_Url;
 		readonly Task m_Task;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 
 		public WWW(string url)
 		{
-			this.url = url;
+			m_Url = url;
 			if (url.StartsWith("http://") || url.StartsWith("https://")) m_Task = Task.Run(Fetch);
 			else ReadFile();
 		}
 
-		public string url { get; }
 		public bool isDone => m_Task == null || m_Task.IsCompleted;
 		public float progress => isDone ? 1f : 0f;
 		public string error => isDone ? m_Error : null;
 		public byte[] bytes => isDone ? m_Bytes : new byte[0];
 		public string text => isDone ? Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF') : "";
-		public void Dispose() { }
 
 		/// <summary>A coroutine waiting on this gives it up to two seconds once, so a local server answers within the frame.</summary>
 		internal void WaitBriefly() => m_Task?.Wait(TimeSpan.FromSeconds(2));
 
 		void ReadFile()
 		{
-			string path = url;
+			string path = m_Url;
 			if (path.StartsWith("jar:")) path = path.Substring(4).Replace("!/", "/");
 			try
 			{
@@ -51,7 +50,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = await s_Client.GetAsync(url).ConfigureAwait(false))
+				using (HttpResponseMessage response = await s_Client.GetAsync(m_Url).ConfigureAwait(false))
 				{
 					m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
