@@ -64,6 +64,8 @@ public static class Scenes
 		Host.RegisterScene("PurchaseVerificationPopup", () => Gate<PurchaseVerificationPopupView>("PurchaseVerificationPopup"));
 		Host.RegisterScene("NoInternetPopup", NoInternet);
 		Host.RegisterScene("RateThisAppPopup", RateThisApp);
+		Host.RegisterScene("MessageBox", MessageBox);
+		Host.RegisterScene("ConfirmationDialog", ConfirmationDialog);
 		Host.RegisterScene("MelvaRioPopup", () => Simple<View>("MelvaRioPopup", -5, ("GoButton", "GO_TO_MELVARIO"), ("CloseButton", "CLOSE")));
 		Host.RegisterScene("MelvaRioAbout", () => Simple<MelvaRioAboutView>("MelvaRioAbout", 0, ("JoinButton", "JOIN"), ("InfoButton", "INFO"), ("ExitButton", "EXIT")));
 		Host.RegisterScene("MelvaRioInfo", () => Simple<MelvaRioInfoView>("MelvaRioInfo", 0, ("BackButton", "BACK")));
@@ -435,6 +437,20 @@ public static class Scenes
 		view.FirstLaunch = Text("FirstLaunch", root, 0, 100).transform;
 		view.RestoreTakingLonger = Text("RestoreTakingLonger", root, 0, 100).transform;
 		Button<NoInternetPopUpBackBtn>("BackButton", root, 0, -150, 200, 80);
+	}
+
+	static void MessageBox()
+	{
+		var view = Simple<MessageBoxView>("MessageBox", -5, ("CloseButton", "CLOSE"));
+		(view.m_Title, view.m_Message) = (Text("Title", view.gameObject, 0, 200), Text("Message", view.gameObject, 0, 100));
+		(view.m_SmallBackground, view.m_LargeBackground) = (Drawn("SmallBackground", view.gameObject), Drawn("LargeBackground", view.gameObject));
+	}
+
+	static void ConfirmationDialog()
+	{
+		var view = Simple<ConfirmationDialogView>("ConfirmationDialog", -5, ("YesButton", "CLOSE"), ("NoButton", "CLOSE"));
+		(view.m_Title, view.m_Message) = (Text("Title", view.gameObject, 0, 200), Text("Message", view.gameObject, 0, 100));
+		(view.m_YesButton, view.m_NoButton) = (Text("Label", view.transform.Find("YesButton").gameObject, 0, 0), Text("Label", view.transform.Find("NoButton").gameObject, 0, 0));
 	}
 
 	static void RateThisApp()
