@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.Globalization;
 
 /// <summary>
 /// The game's side of the billing service: keeps the products still to buy, passes purchases and
 /// restores to the Android billing and reports their outcome through its callbacks. Bought
 /// products are unlocked and recorded under encrypted save keys; a purchase is logged to AdMob
-/// (by product name) and AppsFlyer.
+/// by product name.
 /// </summary>
 public class InAppStore
 {
@@ -139,7 +138,6 @@ public class InAppStore
 		{
 			Unlock(product);
 			AdMob.AdMobLogEventForKey(product.ProductName);
-			AppsFlyerPlugin.Instance.PurchaseEvent(product.ProductName, product.Price.ToString(CultureInfo.InvariantCulture), "USD");
 			if (m_PurchaseSucceeded != null)
 			{
 				m_PurchaseSucceeded(product.ProductName);

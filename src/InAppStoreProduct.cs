@@ -8,12 +8,9 @@ public class InAppStoreProduct
 	{
 		ProductName = productName;
 		ProductId = productId;
-		Price = price;
 	}
 
 	public string ProductName { get; private set; }
 
 	public string ProductId { get; private set; }
-
-	public float Price { get; private set; }
 }

@@ -21,17 +21,14 @@ public class AdsTest : StoreGameTest
 	}
 
 	[Fact]
-	public void APaidPurchaseIsTrackedAndTheScreensAreLogged()
+	public void APaidPurchaseIsLoggedByItsKeyAndTheScreensAreLogged()
 	{
 		StartToHouse();
 		Assert.Equal(new[] { "Initialize(com.telratia.ralvezahouseofpuzzles, YOUR_APPSFLYER_DEV_KEY)" }, AppsFlyerDefault.Calls);
-		Buy("RosiePack");
-		TapTo("BackButton", "HouseMenu");
 		InAppStore_Android.MarkPaid(KITCHEN_ID);
 		Buy("KitchenPack");
 
-		Assert.Equal(new[] { "Initialize(com.telratia.ralvezahouseofpuzzles, YOUR_APPSFLYER_DEV_KEY)", "PurchaseEvent(KitchenPack, 0, USD)" }, AppsFlyerDefault.Calls);
-		// AdMob sends nothing here (its send is empty in src); an unregistered key would be logged as an error.
+		// AdMob sends nothing here (its send is empty in src); a key it was not given would be logged as an error.
 		Assert.DoesNotContain(Host.LogLines, l => l.Contains("Key is not registered") || l.Contains("AdMob"));
 		Assert.Contains("LogEvent(HouseScene_StoreButton)", FlurryTracking.Calls);
 		Assert.Contains("LogEvent(StoreScene)", FlurryTracking.Calls);
