@@ -8,15 +8,6 @@ public class AgeGateTest : GameTest, IDisposable
 {
 	public void Dispose() => RalvezaCst.AGE_GATE_ENABLED = false;
 
-	/// <summary>The digits the gate asks for, read from its number words.</summary>
-	static int[] Code() => Scenes.Find("CodeText").GetComponent<TextMesh>().text.Split(", ")
-		.Select(w => Enumerable.Range(0, 10).First(d => LocalizationManager.Instance.GetLocalizedString("NUMBER_" + d) == w)).ToArray();
-
-	static void Type(IEnumerable<int> digits)
-	{
-		foreach (int d in digits) Tap("Key" + d);
-	}
-
 	[Fact]
 	public void AWrongCodeResetsTheGateAndTheRightOneLetsTheBannerThrough()
 	{
@@ -26,12 +17,12 @@ public class AgeGateTest : GameTest, IDisposable
 		TapTo("StoreButton", "Store");
 		TapTo("AdBanner", "AgeVerificationPopup");
 
-		Type(Code().Select(d => (d + 1) % 10));
+		Type(GateCode().Select(d => (d + 1) % 10));
 		Host.RunSeconds(1);
 		Assert.Equal("Wrong answer, try again.", Scenes.Find("InputText").GetComponent<TextMesh>().text);
 		Assert.Empty(Host.OpenedUrls);
 
-		Type(Code());
+		Type(GateCode());
 		RunUntil(() => ViewName == "Store", 1);
 		Assert.Equal(new[] { "market://search?q=pub:TelraTia" }, Host.OpenedUrls);
 	}
@@ -49,7 +40,7 @@ public class AgeGateTest : GameTest, IDisposable
 		RunUntil(() => ViewName == "AgeVerificationPopup", 1);
 
 		// Two digits of three, then Close: the code is neither passed nor failed.
-		Type(Code().Take(2));
+		Type(GateCode().Take(2));
 		TapTo("CloseButton", "HouseMenu");
 		Host.RunSeconds(1);
 		Assert.DoesNotContain(FlurryTracking.Calls, c => c.Contains("GATE_"));
@@ -75,7 +66,7 @@ public class AgeGateTest : GameTest, IDisposable
 		RalvezaCst.AGE_GATE_ENABLED = true;
 		TapTo("RateButton", "RateThisAppPopup");
 		TapTo("RateButton", "AgeVerificationPopup");
-		Type(Code());
+		Type(GateCode());
 		RunUntil(() => ViewName == "Settings", 1);
 		Assert.Equal(new[] { store, store }, JavaCalls("OpenStore"));
 	}

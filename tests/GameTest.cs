@@ -63,6 +63,19 @@ public abstract class GameTest
 		TapTo("QuitButton", room);
 	}
 
+	/// <summary>The digits a parents' gate asks for, read from its number words as a person would.</summary>
+	protected static int[] GateCode()
+	{
+		return Scenes.Find("CodeText").GetComponent<TextMesh>().text.Split(", ")
+			.Select(w => Enumerable.Range(0, 10).First(d => LocalizationManager.Instance.GetLocalizedString("NUMBER_" + d) == w)).ToArray();
+	}
+
+	/// <summary>Taps the gate's keys.</summary>
+	protected static void Type(IEnumerable<int> digits)
+	{
+		foreach (int d in digits) Tap("Key" + d);
+	}
+
 	/// <summary>The name of the flow's top view (its scene's root), or null.</summary>
 	protected static string ViewName
 	{

@@ -50,10 +50,7 @@ public class RoomTest : GameTest
 		FlowManager.Instance.TriggerAction("GO_TO_AGE_VERIFICATION_POPUP");
 		RunUntil(() => ViewName == "AgeVerificationPopup", 3);
 		Host.RunFrames(2);
-		foreach (string word in Scenes.Find("CodeText").GetComponent<TextMesh>().text.Split(", "))
-		{
-			Tap("Key" + Enumerable.Range(0, 10).First(d => LocalizationManager.Instance.GetLocalizedString("NUMBER_" + d) == word));
-		}
+		Type(GateCode());
 		RunUntil(() => ViewName == "ParentsRoom", 3);
 		Assert.Contains("Mommy and Daddy's Room is complete!", Assert.Single(JavaCalls("SendEmail")));
 

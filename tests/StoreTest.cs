@@ -23,22 +23,12 @@ public abstract class StoreGameTest : GameTest, IObserver
 		TapTo("PlayButton", "HouseMenu");
 	}
 
-	/// <summary>Types the code the gate shows in words (or, not right, another digit for each).</summary>
-	protected static void TypeGateCode(bool right = true)
-	{
-		foreach (string word in Scenes.Find("CodeText").GetComponent<TextMesh>().text.Split(", "))
-		{
-			int digit = Enumerable.Range(0, 10).First(d => LocalizationManager.Instance.GetLocalizedString("NUMBER_" + d) == word);
-			Tap("Key" + (right ? digit : (digit + 1) % 10));
-		}
-	}
-
 	/// <summary>From the house menu: the store, the pack's buy button, the right code, back in the store.</summary>
 	protected void Buy(string pack)
 	{
 		TapTo("StoreButton", "Store");
 		TapTo(pack + "/BuyButton", "PurchaseVerificationPopup");
-		TypeGateCode();
+		Type(GateCode());
 		RunUntil(() => ViewName == "Store", 3);
 		Host.RunFrames(2);
 	}
@@ -78,14 +68,14 @@ public class StoreTest : StoreGameTest
 		StartToHouse();
 		TapTo("StoreButton", "Store");
 		TapTo("KitchenPack/BuyButton", "PurchaseVerificationPopup");
-		TypeGateCode(right: false);
+		Type(GateCode().Select(d => (d + 1) % 10));
 		Host.RunSeconds(1);
 
 		Assert.Equal("PurchaseVerificationPopup", ViewName);
 		Assert.Equal("Wrong answer, try again.", Scenes.Find("InputText").GetComponent<TextMesh>().text);
 		Assert.Empty(m_Heard);
 
-		TypeGateCode();
+		Type(GateCode());
 		RunUntil(() => ViewName == "Store", 3);
 		Host.RunFrames(2);
 
@@ -148,7 +138,7 @@ public class StoreTest : StoreGameTest
 		Host.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		TapTo("KitchenPack/BuyButton", "PurchaseVerificationPopup");
 		Host.SetInternetReachability(NetworkReachability.NotReachable);
-		TypeGateCode();
+		Type(GateCode());
 		RunUntil(() => ViewName == "Store", 3);
 
 		Assert.Equal(new[] { "KitchenPack Purchase_Failed" }, m_Heard.Where(h => h.StartsWith("KitchenPack")));
