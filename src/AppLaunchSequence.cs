@@ -48,8 +48,7 @@ public class AppLauncher : MonoBehaviour
 		
 		m_itLaunchSequence = m_lstLaunchSequence.GetEnumerator();
 		
-		// An empty list leaves Current at its default, so Update then fails on it; at least one
-		// sequence is expected.
+		// An empty list leaves Current at its default (null), which Update skips.
 		if(m_itLaunchSequence.MoveNext())
 		{
 			GameObjectPre4Support.SetActiveRecursivelyPre4(m_itLaunchSequence.Current.gameObject, true);
@@ -69,7 +68,7 @@ public class AppLauncher : MonoBehaviour
 	// Update is called once per frame
 	private void Update()
 	{
-		if(m_itLaunchSequence.Current.IsFinished())
+		if(m_itLaunchSequence.Current != null && m_itLaunchSequence.Current.IsFinished())
 		{
 			AppLaunchSequence launchSequence = m_itLaunchSequence.Current;
 			

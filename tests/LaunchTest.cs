@@ -21,6 +21,15 @@ public class LaunchTest : GameTest
 	}
 
 	[Fact]
+	public void TheLaunchSequencesStopQuietlyAfterTheLastOne()
+	{
+		// The splash scene alone: no flow takes its title action, so it stays after its last step.
+		Application.LoadLevelAdditiveAsync("Splash");
+		Host.RunSeconds(8);
+		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
 	public void OnlyTheFreePackIsOpenAtTheStart()
 	{
 		string[] rooms = { "RosieButton", "ParentsButton", "BathroomButton", "KitchenButton", "LivingRoomButton" };
