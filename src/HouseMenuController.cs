@@ -117,7 +117,7 @@ public class HouseMenuController : MonoBehaviour, IObserver
             {
             	AssetDownloader.sProduct product = AssetDownloader.Instance.ProductsDownloading[i];
                 var productButton = _subjectsList.Find(c => c.GetComponent<HouseButton>() != null && c.GetComponent<HouseButton>().m_Product.Equals(product.name)); 
-                if (productButton != null)
+                if (productButton != null && productButton.GetComponent<HouseButton>()._Bar != null)
                    productButton.GetComponent<HouseButton>()._Bar.UpdateLoadingBar(product.percentDone);
             }			
 			yield return null;
@@ -154,7 +154,8 @@ public class HouseMenuController : MonoBehaviour, IObserver
 				DownloadableStore.Instance.GetProduct(hb.m_Product).IsDownloaded)
 			{
 	            // Hide our loading bar
-	            hb.LoadingBar.gameObject.SetActiveRecursivelyPre4(false);
+	            if (hb.LoadingBar != null)
+	            	hb.LoadingBar.gameObject.SetActiveRecursivelyPre4(false);
 				hb.GetComponent<HouseButton>().m_Activated = true;
                 hb.UpdateButtonState();
 

@@ -21,11 +21,9 @@ public class DownloadTest : StoreGameTest
 		Host.RunFrames(2);
 	}
 
-	[Fact]
-	public void ABoughtPackDownloadsUnderItsHouseLoadingBar()
+	/// <summary>The kitchen bought from a pack server on this machine that answers once released, then back in the house.</summary>
+	TcpListener BuyTheKitchenFromAWaitingServer(ManualResetEventSlim release)
 	{
-		// A pack server on this machine that answers once released.
-		var release = new ManualResetEventSlim();
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		Task.Run(() =>
@@ -41,6 +39,14 @@ public class DownloadTest : StoreGameTest
 		InAppStore_Android.MarkPaid(KITCHEN_ID);
 		Buy("KitchenPack");
 		TapTo("BackButton", "HouseMenu");
+		return listener;
+	}
+
+	[Fact]
+	public void ABoughtPackDownloadsUnderItsHouseLoadingBar()
+	{
+		var release = new ManualResetEventSlim();
+		TcpListener listener = BuyTheKitchenFromAWaitingServer(release);
 		Host.RunFrames(2);
 
 		Assert.Equal("0%", Scenes.Find("KitchenButton/LoadingBar/Percentage").GetComponent<TextMesh>().text);
@@ -55,6 +61,24 @@ public class DownloadTest : StoreGameTest
 		Assert.True(File.Exists(DownloadableStore.Instance.GetProduct("KitchenPack").LocalDownloadPath));
 		Host.RunFrames(2);
 		Assert.Null(Scenes.Find("KitchenButton/LoadingBar"));
+		TapTo("KitchenButton", "KitchenRoom");
+	}
+
+	[Fact]
+	public void APackAlsoDownloadsUnderAHouseButtonWithNoLoadingBar()
+	{
+		var release = new ManualResetEventSlim();
+		TcpListener listener = BuyTheKitchenFromAWaitingServer(release);
+		// The kitchen's button as a house button built with no loading bar.
+		HouseButton kitchen = Scenes.Find("KitchenButton").GetComponent<HouseButton>();
+		kitchen.LoadingBar = null;
+		kitchen._Bar = null;
+		Host.RunFrames(2);
+		release.Set();
+		RunUntil(() => { Thread.Sleep(10); return m_Heard.Contains("KitchenPack Download_Completed"); }, 10);
+		listener.Stop();
+
+		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception"));
 		TapTo("KitchenButton", "KitchenRoom");
 	}
 
