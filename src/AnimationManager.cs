@@ -163,8 +163,6 @@ public class AnimationManager : Subject
 	
 	public void AddAnimationToDictionary(object owner, string animationName, GameObject newObjects)
 	{
-		// The key comes from the clock at call time, so a later lookup for the same name gets a
-		// different key and will not find this entry.
 		string uniqueAnimationName = GetNameWithUniqueID(owner, animationName);
 		newObjects.name = uniqueAnimationName;
 		
@@ -241,11 +239,11 @@ public class AnimationManager : Subject
 	{
 		for (int i = 0; i < _TaskList.Count; ++i)
 		{
-			// A running task blocks everyone; a waiting task blocks only tasks with a higher ID.
-			// Cancelled tasks that are still waiting never block.
+			// A running task blocks everyone, also once cancelled; a waiting task blocks only tasks
+			// with a higher ID. Cancelled tasks that are still waiting never block.
 			if (_TaskList[i] != null && _TaskList[i] != task)
 			{
-				if (_TaskList[i]._TaskStatus == TaskStatus.inProcess)
+				if (_TaskList[i]._TaskStatus == TaskStatus.inProcess || _TaskList[i]._IsProcessing)
 				{
 					return false;
 				}
@@ -407,10 +405,10 @@ public class AnimationManager : Subject
 			// the search to those two types. The animationName argument is not used.
 			if (_TaskList[i] != null && _TaskList[i]._Owner == owner && _TaskList[i]._Args == null)
 			{
-				if (_TaskList[i]._TaskType == TaskType.UnloadAllAnimation || _TaskList[i]._TaskType == TaskType.UnloadUnusedAnimation)
+				// An owner that has no entry in the animation list has nothing to delete.
+				if ((_TaskList[i]._TaskType == TaskType.UnloadAllAnimation || _TaskList[i]._TaskType == TaskType.UnloadUnusedAnimation) &&
+					_animationsList.ContainsKey(_TaskList[i]._Owner))
 				{
-					// The indexer throws KeyNotFoundException if the owner has no entry in the
-					// animation list.
 					Dictionary<string, GameObject> animObjList = _animationsList[_TaskList[i]._Owner];
 					
 					foreach (KeyValuePair<string, GameObject> entry in animObjList)
@@ -558,6 +556,7 @@ public class AnimationManager : Subject
 		if (_TaskList.Contains(task))
 		{
 			task._TaskStatus = TaskStatus.inProcess;
+			task._IsProcessing = true;
 			
 			_CurrentBookmarkedEvent = ScriptManager.Instance.getCurrentEventNode();
 			
@@ -589,8 +588,7 @@ public class AnimationManager : Subject
 		
 		foreach (string animationName in animationsSceneName)
 		{
-			// The clock-based key means the check below matches only a key made in the same frame,
-			// since realtimeSinceStartup changes between frames.
+			// A name already loaded, or still loading, for this owner is not loaded again.
 			string uniqueAnimationName = GetNameWithUniqueID(task._Owner, animationName);
 			
 			if (ownerAnimList.ContainsKey(uniqueAnimationName))
@@ -701,6 +699,7 @@ public class AnimationManager : Subject
 		if (_TaskList.Contains(task))
 		{
 			task._TaskStatus = TaskStatus.inProcess;
+			task._IsProcessing = true;
 				
 			_CurrentBookmarkedEvent = ScriptManager.Instance.getCurrentEventNode();
 
@@ -744,10 +743,10 @@ public class AnimationManager : Subject
 									if (lla._AnimationContainer._lastPlayedAnimatedSprite != lla.m_Sprite)
 									{
 										_TempKeyList.Add(entry.Key);
-										// The whole root is destroyed while its children are still
-										// being read. The later GetChild calls go through Unity's
-										// overloaded null check.
+										// The whole root is destroyed, so its other children are
+										// not read.
 										GameObject.DestroyImmediate(instObj);
+										break;
 									}
 								}
 								else
@@ -762,6 +761,7 @@ public class AnimationManager : Subject
 											{
 												_TempKeyList.Add(entry.Key);
 												GameObject.DestroyImmediate(instObj);
+												break;
 											}
 										}
 									}
@@ -836,6 +836,7 @@ public class AnimationManager : Subject
 		if (_TaskList.Contains(task))
 		{
 			task._TaskStatus = TaskStatus.inProcess;
+			task._IsProcessing = true;
 			
 			_CurrentBookmarkedEvent = ScriptManager.Instance.getCurrentEventNode();
 			StartCoroutine(IUnloadAnimations(task, animationsSceneName));

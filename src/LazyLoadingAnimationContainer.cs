@@ -57,10 +57,13 @@ public class LazyLoadingAnimationContainer : MonoBehaviour, ITouchable
 		StopAllCoroutines();
 		
 		_lastPlayedAnimatedSprite = null;
-		// This throws if no AnimationManager object was found in Start.
-		_animationManager.StopAllTaskFromOwner(this);
+		// No AnimationManager may have been found in Start.
+		if (_animationManager != null)
+		{
+			_animationManager.StopAllTaskFromOwner(this);
 
-		_animationManager.RemoveAnimations(this, _AnimationNamesList);
+			_animationManager.RemoveAnimations(this, _AnimationNamesList);
+		}
 		_animationManager = null;
 
 		if (_touchableCtrl != null)

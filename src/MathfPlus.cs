@@ -11,10 +11,9 @@ public class MathfPlus
 	
 	public static float EaseInOutInterpolation(float startValue, float endValue, float currentValue, EaseInOutType type)
 	{
-		// An end before the start is clamped to the start, giving a zero range and a division by
-		// zero.
-		if(endValue < startValue)
-			endValue = startValue;
+		// An empty range has nothing to travel: the value is at its end once the start is reached.
+		if(endValue == startValue)
+			return currentValue < startValue ? 0f : 1f;
 		
 		float ratio = (currentValue - startValue) / (endValue - startValue);
 		

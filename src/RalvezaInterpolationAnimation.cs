@@ -49,9 +49,9 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
     /// <param name='type'>The type of animation</param>
     public static float GetInterpolationRatio(float startValue, float endValue, float currentValue, EaseInOutType type)
     {
-        if (endValue < startValue)
+        if (endValue == startValue)
         {
-            endValue = startValue;                       //  To avoid negative values                                                                            
+            return currentValue < startValue ? 0f : 1f;  //  An empty range has nothing to travel
         }
 
         // Basic linear equation.
@@ -298,7 +298,7 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
         // Start is public and may also be called by hand, so this flag keeps the animation from
         // restarting. Only one target kind runs per instance, checked in the order object, sprite,
         // camera.
-        if (!_IsStarted)
+        if (!_IsStarted && !_IsStopped)
         {
             _IsStarted = true;
             StopAllCoroutines();
@@ -333,10 +333,9 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
     /// </summary>
     public void Stop()
     {
-        // Stop does nothing before Start has run. It leaves the target at its current intermediate
-        // values and does not snap it to the goal. For a sprite fade the callback receives
-        // _AnimatedObj, which is null.
-        if (_IsStarted && !_IsStopped)
+        // Stop before Start keeps the animation from ever running. It leaves the target at its
+        // current intermediate values and does not snap it to the goal.
+        if (!_IsStopped)
         {
             _IsStopped = true;
 
@@ -346,7 +345,7 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
             }
             else
             {
-                InterpolateObjectEnd(_AnimatedObj);
+                InterpolateObjectEnd(_Sprite != null ? _Sprite.gameObject : _AnimatedObj);
             }
         }
     }
@@ -357,8 +356,7 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
     /// <param name='paused'>True to pause false otherwise</param>
     public void Pause(bool paused)
     {
-        // Paused time still counts toward the duration, because the ratio is measured from
-        // startTime. On resume the animation jumps to the point for the total elapsed time.
+        // The paused time is added to startTime on resume, so it does not count toward the duration.
         _IsPaused = paused;
     }
 
@@ -404,10 +402,12 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
 
             // The pause check comes after this frame's values are written, so a paused object
             // holds its last interpolated state.
+            float pausedAt = Time.time;
             while (_IsPaused)
             {
                 yield return null;
             }
+            startTime += Time.time - pausedAt;
             yield return null;
         }
 
@@ -456,16 +456,23 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
                 _Sprite.color = crtColor;
             }
 
+            float pausedAt = Time.time;
             while (_IsPaused)
             {
                 yield return null;
             }
+            startTime += Time.time - pausedAt;
             yield return null;
         }
 
-        // There is no final assignment after the loop, so with zero duration the sprite color
-        // stays as it was.
-        InterpolateObjectEnd(_Sprite.gameObject);
+        // The sprite gets the target alpha at the end, also when the loop never ran (zero duration).
+        // It may have been destroyed during the fade.
+        crtColor.a = newColor.a;
+        if (_Sprite != null)
+        {
+            _Sprite.color = crtColor;
+        }
+        InterpolateObjectEnd(_Sprite != null ? _Sprite.gameObject : null);
     }
 
     private void InterpolateCameraStart()
@@ -502,10 +509,12 @@ public class RalvezaInterpolationAnimation : MonoBehaviour
             _AnimatedCamera.orthographicSize = Mathf.Lerp(oldSize, _NewCameraSize, ratio);
             _AnimatedCamera.fieldOfView = Mathf.Lerp(oldFieldOfView, _NewCameraSize, ratio);
 
+            float pausedAt = Time.time;
             while (_IsPaused)
             {
                 yield return null;
             }
+            startTime += Time.time - pausedAt;
             yield return null;
         }
 

@@ -126,6 +126,16 @@ public class AnimationTest : GameTest
 		managed.PlayPendingAnimation();
 		Assert.Equal("TapSprite", Shown(managed));
 		RunUntil(() => director.Finished == managed, 1);
+
+		// A container that found no animation manager is torn down quietly.
+		UnityEngine.Object.Destroy(m_Manager.gameObject);
+		Host.RunFrames(1);
+		LazyLoadingAnimationContainer alone = null;
+		Host.Build(() => alone = Lazy<LazyLoadingAnimationContainer>("Alone", 0));
+		Host.RunFrames(1);
+		UnityEngine.Object.Destroy(alone.gameObject);
+		Host.RunFrames(1);
+		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]
@@ -150,6 +160,13 @@ public class AnimationTest : GameTest
 		Host.RunSeconds(0.5f);
 		Assert.Equal(new[] { "IdleSprite" }, Loaded(c));
 
+		// A stopped load holds the queue until it ends: the same name asked again loads after it.
+		m_Manager.LoadAnimations(c, null, "Wave");
+		m_Manager.StopAllTaskFromOwner(c);
+		m_Manager.LoadAnimations(c, null, "Wave");
+		Host.RunSeconds(0.5f);
+		Assert.Equal(new[] { "IdleSprite", "WaveSprite" }, Loaded(c));
+
 		// Stopping all but one name keeps only that one's loads.
 		foreach (string name in new[] { "Jump", "Jump", "Jump", "Wave", "Jump" })
 			m_Manager.LoadAnimations(c, null, name);
@@ -164,5 +181,10 @@ public class AnimationTest : GameTest
 		Assert.True(m_Manager.CancelDeletions(c, "Idle"));
 		Host.RunSeconds(0.5f);
 		Assert.Equal(new[] { "IdleSprite", "JumpSprite", "WaveSprite" }, Loaded(c));
+
+		// An owner that never loaded anything has nothing marked for deletion.
+		object stranger = new object();
+		m_Manager.UnloadUnusedAnimations(stranger, null);
+		Assert.False(m_Manager.IsAnimationMarkedForDeletion(stranger, "Idle"));
 	}
 }

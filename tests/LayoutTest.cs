@@ -48,8 +48,9 @@ public class LayoutTest : GameTest
 			InterpolateObject(b, Vector3.zero, Vector3.zero, Vector3.one, 1).Start();
 		}).Start();
 
-		// Half way a fade is stopped where it is and a zoom paused.
-		var fade = InterpolateSpriteColor(star, Color.clear, 1, EaseInOutType.Linear, null);
+		// Half way a fade is stopped where it is, handing on its sprite, and a zoom paused.
+		GameObject faded = null;
+		var fade = InterpolateSpriteColor(star, Color.clear, 1, EaseInOutType.Linear, s => faded = s);
 		var zoom = InterpolateCamera(camera, camera.transform.position, Vector3.zero, 192, 1, EaseInOutType.Linear, null);
 		fade.Start();
 		zoom.Start();
@@ -61,13 +62,23 @@ public class LayoutTest : GameTest
 		Host.RunSeconds(0.6f);
 		Assert.InRange(alpha, 0.4f, 0.6f);
 		Assert.Equal((alpha, size), (star.color.a, camera.orthographicSize));
+		Assert.Same(star.gameObject, faded);
 
+		// A fade of no duration puts the alpha at once; a resumed zoom goes on from where it paused.
+		InterpolateSpriteColor(star, Color.clear, 0, EaseInOutType.Linear, null);
 		zoom.Pause(false);
+		Host.RunSeconds(0.1f);
+		Assert.Equal(0, star.color.a);
+		Assert.InRange(camera.orthographicSize, 230, 300);
 		Host.RunSeconds(1.2f);
 		Assert.Equal(192, camera.orthographicSize);
 		Assert.Equal(new Vector3(100, 0, 0), reached);
 		Assert.Equal(Vector3.zero, box.transform.localPosition);
 		Assert.DoesNotContain(Host.SceneObjects, go => go.name.EndsWith("_interpolation"));
+
+		// Easing over an empty or a descending range.
+		Assert.Equal(1, MathfPlus.EaseInOutInterpolation(5, 5, 5, MathfPlus.EaseInOutType.Quad));
+		Assert.Equal(0.5f, MathfPlus.EaseInOutInterpolation(10, 5, 7.5f, MathfPlus.EaseInOutType.Quad), 3);
 	}
 
 	[Fact]
