@@ -40,7 +40,7 @@ public class HouseMenuView : View
 			bCheckAppRater = false;
 		}
 
-		if(bCheckAppRater && parameters.ContainsKey("FROM") && (string)parameters["FROM"] != "TITLE_SCREEN" && (string)parameters["FROM"] != "SHOW_AGE_VERIFICATION_POPUP")
+		if(bCheckAppRater && parameters != null && parameters.ContainsKey("FROM") && (string)parameters["FROM"] != "TITLE_SCREEN" && (string)parameters["FROM"] != "SHOW_AGE_VERIFICATION_POPUP")
 		{
 			ChartboostInterstitialManager.Instance.ShowManagedInterstitialAtLocation("RALVEZA_BackToMainMenu");
 		}
