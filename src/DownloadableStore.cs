@@ -129,9 +129,11 @@ public class DownloadableStore : Subject
 	{
 		base.OnDestroy();
 		
-		// This clears the singleton even when the destroyed object was not the registered
-		// instance.
-		m_Instance = null;
+		// Only the registered instance clears the singleton; a destroyed duplicate leaves it.
+		if (m_Instance == this)
+		{
+			m_Instance = null;
+		}
 
 		if (!InAppStore.IsInstanceNull) 
 		{	

@@ -25,8 +25,10 @@ public class NativeWebViewManager : MonoBehaviour {
 	AndroidWebViewManagerShowView(string url)
 	{
 		// A new Java class handle is created on every call; nothing is cached here.
-		AndroidJavaClass nativeWebViewJavaClass = new AndroidJavaClass("com.NativeUtilities.NativeWebView.NativeWebViewController");
-		nativeWebViewJavaClass.CallStatic("ShowWebView", url);
+		using (AndroidJavaClass nativeWebViewJavaClass = new AndroidJavaClass("com.NativeUtilities.NativeWebView.NativeWebViewController"))
+		{
+			nativeWebViewJavaClass.CallStatic("ShowWebView", url);
+		}
 	}
 
 }

@@ -113,10 +113,12 @@ public sealed class Utils
 					nativePopupDelegateName = nativePopupDelegate.name;
 			}
 
-				AndroidJavaClass utilsJavaClass = new AndroidJavaClass("com.NativeUtilities.NativePopup.NativePopup");
-				// The separator is passed too, so the Java side can split the titles with the same
-				// string.
-				utilsJavaClass.CallStatic("ShowPopup", title, message, cancelButtonTitle, concatenatedOtherButtonTitles, NATIVE_POPUP_BUTTON_NAME_SEPARATOR, nativePopupDelegateName);
+				using (AndroidJavaClass utilsJavaClass = new AndroidJavaClass("com.NativeUtilities.NativePopup.NativePopup"))
+				{
+					// The separator is passed too, so the Java side can split the titles with the same
+					// string.
+					utilsJavaClass.CallStatic("ShowPopup", title, message, cancelButtonTitle, concatenatedOtherButtonTitles, NATIVE_POPUP_BUTTON_NAME_SEPARATOR, nativePopupDelegateName);
+				}
 
 		}
 	}
