@@ -207,8 +207,7 @@ public class PuzzleController : SubjectObserver {
 	/// Resets the state of the puzzle and the pieces.
 	/// </summary>
 	public void Restart(bool shuffle) {
-		// Without puzzle data the pieces are not reset, though orientation and shuffle still run
-		// and read m_PuzzleData.
+		// Without puzzle data the pieces are neither reset nor oriented; shuffle still runs.
 		if(m_PuzzleData != null) {
 			m_ControllerState = eState.PLACINGPIECE;
 
@@ -226,9 +225,9 @@ public class PuzzleController : SubjectObserver {
 			m_Video.renderer.enabled = false;
 
 			m_PuzzleData.FadeBG(true);
-		}
 
-		SetPuzzleOrientation();
+			SetPuzzleOrientation();
+		}
 
 		if(shuffle) {
 			ShufflePieces();

@@ -92,7 +92,7 @@ public class PuzzleData : MonoBehaviour {
 	}
 	
 	private void PlayVideo() {
-		if(m_EndVO != null){
+		if(m_EndVO != null && m_EndVO.Length >= 4){
 			PlayLocalizedSounds();
 		}
 

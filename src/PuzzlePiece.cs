@@ -361,13 +361,15 @@ public class PuzzlePiece : Subject, ITouchable
 				transform.localScale											= Vector3.Lerp(transform.localScale, m_initialScale, timer / m_ScaleTime);
 			}
 
-			if(transform.localEulerAngles != m_TargetRotation)
+			// Euler angles read back lie in 0-360 and never equal a negative tilt, so the rotations
+			// are compared by where they turn the piece's up direction.
+			if(transform.localRotation * Vector3.up != Quaternion.Euler(m_TargetRotation) * Vector3.up)
 			{
 				transform.localEulerAngles										= Vector3.Lerp(m_StartRotation, m_TargetRotation, timer / m_ScaleTime);
 			}
 			yield return null;
 		}
-		while((transform.position != m_initialPosition) || (transform.localScale != m_initialScale) || (transform.localEulerAngles != m_TargetRotation));
+		while((transform.position != m_initialPosition) || (transform.localScale != m_initialScale) || (transform.localRotation * Vector3.up != Quaternion.Euler(m_TargetRotation) * Vector3.up));
 
 		NotifyObservers(ePuzzleAnimationState.MoveBackDone);
 	}

@@ -63,9 +63,8 @@ public class PuzzleScene : SubjectObserver
 
 	protected void Update()
 	{
-		// Restarts a random background track whenever the toggles are shown and music has stopped;
-		// this needs _BackgroundMusic to be non-empty.
-		if (m_ToggleBtns.gameObject.GetActivePre4() && !AudioManager.Instance.IsPlayingMusic)
+		// Restarts a random background track whenever the toggles are shown and music has stopped.
+		if (_BackgroundMusic != null && _BackgroundMusic.Length > 0 && m_ToggleBtns.gameObject.GetActivePre4() && !AudioManager.Instance.IsPlayingMusic)
 		{
 			AudioManager.Instance.PlayMusic(_BackgroundMusic[Random.Range(0, _BackgroundMusic.Length)]);
 		}

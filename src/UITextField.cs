@@ -148,6 +148,7 @@ public class UITextField : SubjectObserver
 		{
 			m_IsEditing = false;
 			m_ShowKeyboard = false;
+			HideCursor();
 			NotifyObservers(null);
 		}
 		

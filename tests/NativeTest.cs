@@ -38,6 +38,12 @@ public class NativeTest : GameTest
 		Host.Frame();
 		Assert.False(field.IsEditing());
 		Assert.Equal("Bob12", field.GetText());
+		// The dismissed keyboard takes the cursor with it: hidden, it blinks no more.
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.False(cursor.renderer.enabled);
+			Host.RunSeconds(0.1f);
+		}
 	}
 
 	[Fact]

@@ -41,6 +41,13 @@ public class PuzzlePlayTest : GameTest
 		return said;
 	}
 
+	/// <summary>What a subject notified.</summary>
+	sealed class Heard : IObserver
+	{
+		public readonly List<object> Args = new List<object>();
+		public void OnNotify(ISubject subject, object args) => Args.Add(args);
+	}
+
 	[Fact]
 	public void TheChosenBoardIsPlayedToTheEnd()
 	{
@@ -50,12 +57,16 @@ public class PuzzlePlayTest : GameTest
 		Assert.All(pieces, p => Assert.NotEqual(before[p], p.transform.position));
 		Assert.False(Scenes.Find("DifficultyPopup/BG").renderer.enabled);
 
-		// Dropped off the board, a piece slides back to the tray.
-		Vector3 home = pieces[0].transform.position;
-		Vector2 p0 = Scenes.ScreenPoint(pieces[0].gameObject);
+		// Dropped off the board, a piece slides back to the tray; one tilted the negative way says when it is back.
+		PuzzlePiece tilted = pieces.First(p => p.m_TargetRotation.z < 0);
+		var heard = new Heard();
+		tilted.RegisterObserver(heard);
+		Vector3 home = tilted.transform.position;
+		Vector2 p0 = Scenes.ScreenPoint(tilted.gameObject);
 		Host.Drag(p0.x, p0.y, 900, 80);
 		Host.RunSeconds(2.5f);
-		Assert.True(Vector3.Distance(home, pieces[0].transform.position) < 0.01f);
+		Assert.True(Vector3.Distance(home, tilted.transform.position) < 0.01f);
+		Assert.Contains(PuzzlePiece.ePuzzleAnimationState.MoveBackDone, heard.Args);
 
 		Assert.Equal(new[] { 3 }, Place(pieces.Take(3)));
 
@@ -95,5 +106,31 @@ public class PuzzlePlayTest : GameTest
 		Assert.Equal(9, Pieces.Length);
 		Assert.All(Pieces, p => Assert.True(p.transform.position.x >= 300 && p.m_PieceRender.renderer.material.color.a == 1));
 		Assert.False(Scenes.Find("PuzzleController/Video").renderer.enabled);
+	}
+
+	[Fact]
+	public void APuzzleWithoutEndVoiceAndASceneWithoutMusicPlayOn()
+	{
+		// A puzzle with no end voice-over clips, in a scene with no background tracks.
+		((GameObject)Resources.Load(Scenes.PuzzlePath(PUZZLE))).GetComponent<PuzzleData>().m_EndVO = new AudioClip[0];
+		OpenPuzzle("EasyButton");
+		Scenes.Find("PuzzleScene").GetComponent<PuzzleScene>()._BackgroundMusic = new AudioClip[0];
+		Place(Pieces);
+		RunUntil(() => ViewName == "PuzzlePopup", 10);
+		// Back on the board, the toggles show while the music is stopped.
+		TapTo("NextLevelButton", "PuzzleScene");
+		Host.RunSeconds(1);
+		Assert.DoesNotContain(Host.LogLines, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void ABoardCanBeChosenBeforeThePuzzleIsSet()
+	{
+		// The scene loaded by the engine alone: no flow has handed it a puzzle.
+		Application.LoadLevelAdditiveAsync("PuzzleScene");
+		Host.Frame();
+		Controller.SetDifficulty(PuzzleScene.PuzzleDifficulty.EASY);
+		Controller.Restart(true);
+		Assert.Equal(new[] { "EasyBoard" }, Pieces.Select(p => p.transform.parent.name).Distinct());
 	}
 }
