@@ -176,7 +176,7 @@ public class TappablePuzzleItem : UIButton
 		// seconds.
 		Vector3 newScale = oldScale * 1.5f;
 		// Skips the animation if it would neither move nor scale.
-		while((ratio < 1.0f) && ((oldPos != newPos) && (oldScale != newScale)))
+		while((ratio < 1.0f) && ((oldPos != newPos) || (oldScale != newScale)))
 		{
 			// Compute ratio
 			ratio = RalvezaInterpolationAnimation.GetInterpolationRatio(startTime, startTime + _timeAnim, Time.time, RalvezaInterpolationAnimation.EaseInOutType.Linear);

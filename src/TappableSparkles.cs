@@ -75,7 +75,7 @@ public class TappableSparkles : MonoBehaviour {
 		gameObj.transform.localPosition = new Vector3(0,0,-0.01f) + offset;
 		
 		TappableSparkles tappableSparkles = gameObj.GetComponentInChildren<TappableSparkles>();
-		// Starts disabled; with a null target this call sets nothing and just initializes.
+		// Starts disabled; the null target sets no target yet.
 		tappableSparkles.EnableTappableSparkles(false, null);
 		tappableSparkles.m_Offset = offset;
 		tappableSparkles.m_ScaleFactor = scaleFactor;
@@ -99,8 +99,8 @@ public class TappableSparkles : MonoBehaviour {
 			}
 		}
 
-		// Without a usable target collider the call does nothing, and _IsEnable stays unchanged.
-		if( m_TappableAnimObjSet == true )
+		// Without a usable target collider only a disabling call does anything.
+		if( m_TappableAnimObjSet == true || enabled == false )
 		{
 			_IsEnable = enabled;
 
