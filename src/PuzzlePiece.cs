@@ -348,6 +348,9 @@ public class PuzzlePiece : Subject, ITouchable
 	{
 		float startTime															= Time.realtimeSinceStartup;
 		float timer																= 0f;
+		// Euler angles read back lie in 0-360 and never equal a negative tilt, so the rotations
+		// are compared by where they turn the piece's up direction.
+		Vector3 targetUp														= Quaternion.Euler(m_TargetRotation) * Vector3.up;
 		do
 		{
 			timer																= Time.realtimeSinceStartup - startTime;
@@ -361,15 +364,13 @@ public class PuzzlePiece : Subject, ITouchable
 				transform.localScale											= Vector3.Lerp(transform.localScale, m_initialScale, timer / m_ScaleTime);
 			}
 
-			// Euler angles read back lie in 0-360 and never equal a negative tilt, so the rotations
-			// are compared by where they turn the piece's up direction.
-			if(transform.localRotation * Vector3.up != Quaternion.Euler(m_TargetRotation) * Vector3.up)
+			if(transform.localRotation * Vector3.up != targetUp)
 			{
 				transform.localEulerAngles										= Vector3.Lerp(m_StartRotation, m_TargetRotation, timer / m_ScaleTime);
 			}
 			yield return null;
 		}
-		while((transform.position != m_initialPosition) || (transform.localScale != m_initialScale) || (transform.localRotation * Vector3.up != Quaternion.Euler(m_TargetRotation) * Vector3.up));
+		while((transform.position != m_initialPosition) || (transform.localScale != m_initialScale) || (transform.localRotation * Vector3.up != targetUp));
 
 		NotifyObservers(ePuzzleAnimationState.MoveBackDone);
 	}
