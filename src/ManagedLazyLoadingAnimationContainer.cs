@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public class LazyLoadingAnimationContainerManager : MonoBehaviour
-{
-	public virtual void LazyLoadingAnimationContainerReady( ManagedLazyLoadingAnimationContainer animationContainer ) {  }
-
-	public virtual void LazyLoadingAnimationContainerFinished( ManagedLazyLoadingAnimationContainer animationContainer ) {  }			
-}
-
 /// <summary>
 /// Holds a pending clip after lazy loading so a manager can start it later; without a manager the
 /// clip plays as soon as it is loaded.
