@@ -24,10 +24,10 @@ public class ActionStateUIButton : UIButton
 			// a locked item without a product still fires its action.
 			if (MenuState == MenuItemState.locked && m_Product != string.Empty) 
 			{
-				Dictionary<string, object> dicoNotInStore = new Dictionary<string, object>();
-				dicoNotInStore.Add("Product", m_Product);
+				Dictionary<string, object> parameters = new Dictionary<string, object>();
+				parameters.Add("Product", m_Product);
 				
-				FlowManager.Instance.TriggerAction("STORE_MENU", dicoNotInStore, null);
+				FlowManager.Instance.TriggerAction("STORE_MENU", parameters, null);
 			} else {
 				FlowManager.Instance.TriggerAction(m_ActionKey, null, null);
 			}

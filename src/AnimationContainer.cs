@@ -83,7 +83,7 @@ public class AnimationContainer : MonoBehaviour
 			GameObject managerObject = GameObject.Find("AnimationManager");
 			if (managerObject != null)
 			{
-				this._animationManager = (AnimationManager)managerObject.GetComponent<AnimationManager>();				
+				this._animationManager = managerObject.GetComponent<AnimationManager>();				
 			}
 		}
 
@@ -509,10 +509,7 @@ public class AnimationContainer : MonoBehaviour
 
 		if(this._SpriteAnimations[this._AnimationSequences[animSequenceIndex]._Sequence[0]] != null)
 		{
-			bool isAnimationCanceledDeletion = 
-				_animationManager.IsAnimationMarkedForDeletion(this, animationName );
-
-			return !isAnimationCanceledDeletion;
+			return !_animationManager.IsAnimationMarkedForDeletion(this, animationName );
 		}
 
 		return false;

@@ -39,7 +39,7 @@ public class AnimationContent : MonoBehaviour
 		if (this._AnimationContainer != null)
 		{
 			GameObject managerObject = GameObject.Find("AnimationManager");
-			AnimationManager manager = (AnimationManager)managerObject.GetComponent<AnimationManager>();
+			AnimationManager manager = managerObject.GetComponent<AnimationManager>();
 			// Registers the parent object under its name with the manager; this runs only when a
 			// container was assigned in the editor.
 			manager.AddAnimationToDictionary(this._AnimationContainer, gameObject.transform.parent.gameObject.name, gameObject.transform.parent.gameObject);

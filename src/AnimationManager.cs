@@ -204,7 +204,7 @@ public class AnimationManager : Subject
 		}
 		
 		TaskInfo newTask = new TaskInfo(owner, taskType, taskCallback,  args);
-		bool bAddToQueue = false;
+		bool placedInFreeSlot = false;
 		// A new task goes into the first null slot, else at the end; its place in the list does
 		// not matter, since order comes from the task ID.
 		for (int i = 0; i < _TaskList.Count; ++i)
@@ -212,12 +212,12 @@ public class AnimationManager : Subject
 			if (_TaskList[i] == null)
 			{
 				_TaskList[i] = newTask;
-				bAddToQueue = true;
+				placedInFreeSlot = true;
 				break;
 			}
 		}
 		
-		if (!bAddToQueue)
+		if (!placedInFreeSlot)
 		{
 			_TaskList.Add(newTask);
 		}

@@ -17,7 +17,7 @@ public class CameraZoom : MonoBehaviour
 	
 	bool _started;
 	Vector3 _startCameraPos;
-	float _currentOrtographicSize;
+	float _startOrthographicSize;
 	
 	Color _fadeColor;
 	
@@ -27,7 +27,7 @@ public class CameraZoom : MonoBehaviour
 		GameObjectPre4Support.SetActiveRecursivelyPre4(MainCamera.gameObject,false);
 		_fadeColor = Color.white;
 		_started = true;
-		_currentOrtographicSize = MainCamera.GetComponent<Camera>().orthographicSize;
+		_startOrthographicSize = MainCamera.GetComponent<Camera>().orthographicSize;
 		_startCameraPos = MainCamera.transform.position;
 	}
 	
@@ -35,7 +35,7 @@ public class CameraZoom : MonoBehaviour
 	{
 		if(MainCamera != null && MainCamera.GetComponent<Camera>() != null)
 		{
-			MainCamera.GetComponent<Camera>().orthographicSize = _currentOrtographicSize;
+			MainCamera.GetComponent<Camera>().orthographicSize = _startOrthographicSize;
 			MainCamera.transform.position = _startCameraPos;
 		}
 	}
@@ -76,9 +76,9 @@ public class CameraZoom : MonoBehaviour
 				
 					// Children are looked up every frame, so sprites added during the zoom fade as
 					// well.
-					tk2dSprite[] spriteNumberAll = gameObject.GetComponentsInChildren<tk2dSprite>();
-					foreach(tk2dSprite spriteNumber in spriteNumberAll)
-					   spriteNumber.color = new Color(_fadeColor.r, _fadeColor.g, _fadeColor.b, alpha);
+					tk2dSprite[] childSprites = gameObject.GetComponentsInChildren<tk2dSprite>();
+					foreach(tk2dSprite childSprite in childSprites)
+					   childSprite.color = new Color(_fadeColor.r, _fadeColor.g, _fadeColor.b, alpha);
 					
 					MainCamera.GetComponent<Camera>().orthographicSize = RalvezaInterpolationAnimation.GetInterpolationFloat(oldZoom, ZoomMin, ratio);
 					MainCamera.transform.position = RalvezaInterpolationAnimation.GetInterpolationVector3(oldPos, newPos, ratio);

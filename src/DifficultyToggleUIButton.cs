@@ -8,32 +8,32 @@ public class DifficultyToggleUIButton : UIToggleButton {
 
 	public AudioClip[ ] m_DifficultyAudio;
 	
-	private bool	m_IsPressable;
+	private bool	m_PressAccepted;
 	
 
 	/// <summary>
 	/// Shared by all instances, so a press on any difficulty button blocks the others for 0.5
 	/// seconds.
 	/// </summary>
-	static float m_LastButtonFire = -1.0f;
+	static float m_LastPressTime = -1.0f;
 
 	protected override void Start() {
 		base.Start();
 
-		if( m_LastButtonFire == -1.0f ) {
-			m_LastButtonFire = Time.time;
+		if( m_LastPressTime == -1.0f ) {
+			m_LastPressTime = Time.time;
 		}
 	}
 	
 	public override bool OnButtonDown() {
 		// Presses within 0.5 seconds of the last accepted one are still reported as handled but do
 		// nothing.
-		if( Time.time - m_LastButtonFire > 0.5f ) {
+		if( Time.time - m_LastPressTime > 0.5f ) {
 
-			m_LastButtonFire = Time.time;
+			m_LastPressTime = Time.time;
 			base.OnButtonDown();
 
-			m_IsPressable = true;
+			m_PressAccepted = true;
 		}
 
 		return true;
@@ -41,8 +41,8 @@ public class DifficultyToggleUIButton : UIToggleButton {
 	
 	public override void OnButtonFire() {
 		// Fire only counts after an accepted press, so a debounced press never fires.
-		if (m_IsPressable) {
-			m_IsPressable = false;
+		if (m_PressAccepted) {
+			m_PressAccepted = false;
 			
 			base.OnButtonFire();
 		

@@ -32,9 +32,9 @@ public class MelvaRioActionUIButton : UIButton
 			
 			LandanoTelemetryWrapper.LogEvent("HouseScene_MelvaRioButton", null);
 		} else {
-			Dictionary<string, object> dico = new Dictionary<string, object>();
-			dico.Add("PopUpToDisplay", "NO_INTERNET");
-			FlowManager.Instance.TriggerAction("GENERAL_NO_INTERNET_POPUP", dico, null);
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			parameters.Add("PopUpToDisplay", "NO_INTERNET");
+			FlowManager.Instance.TriggerAction("GENERAL_NO_INTERNET_POPUP", parameters, null);
 		}
 	}	
 }
