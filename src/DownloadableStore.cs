@@ -78,14 +78,14 @@ public class DownloadableStore : Subject
 		{
 			if (m_Instance == null)
 			{
-				GameObject m_Store = GameObject.Find("DownloadableStore");
-				if (m_Store == null)
+				GameObject storeObject = GameObject.Find("DownloadableStore");
+				if (storeObject == null)
 				{
 					// Create the game object and instanciate the class
-					m_Store = new GameObject("DownloadableStore");
-					m_Store.AddComponent<DownloadableStore>();
+					storeObject = new GameObject("DownloadableStore");
+					storeObject.AddComponent<DownloadableStore>();
 				}
-				m_Instance = m_Store.GetComponent<DownloadableStore>();
+				m_Instance = storeObject.GetComponent<DownloadableStore>();
 			}
 			
 			return m_Instance;

@@ -34,8 +34,8 @@ public class DropDownLanguageMenu : SubjectObserver
 	{
 		if( ( aSubject is UIButton ) )
 		{
-			ButtonComponent.ButtonState Mask = (ButtonComponent.ButtonState) (int) aArgs;
-			if(Mask == ButtonComponent.ButtonState.ButtonFire)
+			ButtonComponent.ButtonState buttonState = (ButtonComponent.ButtonState) (int) aArgs;
+			if(buttonState == ButtonComponent.ButtonState.ButtonFire)
 			{
 				if (m_IsOpen)
 				{

@@ -19,10 +19,6 @@ public class PlatformSpecificObject : MonoBehaviour {
 	}
 	
 	bool ShouldRemoveObject() {
-		bool result = false;
-		
-		result = !m_Platforms.Contains(Application.platform);
-		
-		return result;
+		return !m_Platforms.Contains(Application.platform);
 	}
 }

@@ -43,8 +43,8 @@ public class SettingsMenu : SubjectObserver
 	{	
 		if( ( aSubject is UIButton ) )
 		{
-			ButtonComponent.ButtonState Mask = (ButtonComponent.ButtonState) (int) aArgs;
-			if(Mask == ButtonComponent.ButtonState.ButtonFire)
+			ButtonComponent.ButtonState buttonState = (ButtonComponent.ButtonState) (int) aArgs;
+			if(buttonState == ButtonComponent.ButtonState.ButtonFire)
 			{
 				UIButton lButton = aSubject as UIButton;
 				

@@ -27,21 +27,13 @@ public sealed class Utils
 	public static string
 	GetNativeApplicationName()
 	{
-		string result = string.Empty;
-		
-			result = UtilsJavaClass.CallStatic<string>("GetApplicationName");
-
-		return result;
+		return UtilsJavaClass.CallStatic<string>("GetApplicationName");
 	}
 	
 	public static string
 	GetNativeApplicationVersion()
 	{
-		string result = "dev";
-		
-			result = UtilsJavaClass.CallStatic<string>("GetApplicationVersion");
-
-		return result;
+		return UtilsJavaClass.CallStatic<string>("GetApplicationVersion");
 	}
 	
 	public static void
@@ -113,11 +105,11 @@ public sealed class Utils
 					nativePopupDelegateName = nativePopupDelegate.name;
 			}
 
-				using (AndroidJavaClass utilsJavaClass = new AndroidJavaClass("com.NativeUtilities.NativePopup.NativePopup"))
+				using (AndroidJavaClass nativePopupJavaClass = new AndroidJavaClass("com.NativeUtilities.NativePopup.NativePopup"))
 				{
 					// The separator is passed too, so the Java side can split the titles with the same
 					// string.
-					utilsJavaClass.CallStatic("ShowPopup", title, message, cancelButtonTitle, concatenatedOtherButtonTitles, NATIVE_POPUP_BUTTON_NAME_SEPARATOR, nativePopupDelegateName);
+					nativePopupJavaClass.CallStatic("ShowPopup", title, message, cancelButtonTitle, concatenatedOtherButtonTitles, NATIVE_POPUP_BUTTON_NAME_SEPARATOR, nativePopupDelegateName);
 				}
 
 		}
@@ -161,22 +153,14 @@ public sealed class Utils
 	public static bool
 	DeviceHasMicrophone()
 	{
-		bool hasMicrophone = false;
-		
-			hasMicrophone = UtilsJavaClass.CallStatic<bool>("DeviceHasMicrophone");
-
-		return hasMicrophone;
+		return UtilsJavaClass.CallStatic<bool>("DeviceHasMicrophone");
 	}
 	
 	public static float 
 	GetDeviceVolume()
 	{
-		float volume = 0f;
-		
-			// The Java integer is widened to float; no scaling is applied.
-			volume = UtilsJavaClass.CallStatic<int>("GetDeviceVolume");
-
-		return volume;
+		// The Java integer is widened to float; no scaling is applied.
+		return UtilsJavaClass.CallStatic<int>("GetDeviceVolume");
 	}
 	
 	public static void
@@ -192,20 +176,12 @@ public sealed class Utils
 	public static string
 	MoveFileFromApkToDisk(string fileName, string filePath, string destinationAbsolutePath)
 	{
-		string absolutPath = string.Empty;
-		
-			absolutPath = UtilsJavaClass.CallStatic<string>("MoveFileFromApkToDisk", fileName, filePath, destinationAbsolutePath);
-
-		return absolutPath;
+		return UtilsJavaClass.CallStatic<string>("MoveFileFromApkToDisk", fileName, filePath, destinationAbsolutePath);
 	}
 	
 	public static string
 	MoveFileFromObbToDisk(string fileName, string filePath, string destinationAbsolutePath)
 	{
-		string absolutPath = string.Empty;
-		
-			absolutPath = UtilsJavaClass.CallStatic<string>("MoveFileFromObbToDisk", fileName, filePath, destinationAbsolutePath);
-
-		return absolutPath;
+		return UtilsJavaClass.CallStatic<string>("MoveFileFromObbToDisk", fileName, filePath, destinationAbsolutePath);
 	}
 }
