@@ -189,8 +189,7 @@ public class PuzzleController : SubjectObserver {
 			if(m_PuzzleData.m_PuzzleTexture != null) {
 				// A texture reference means the image comes from the asset bundle; otherwise it
 				// loads from Resources by path.
-				Object l_Texture = AssetDownloader.Instance.ImportObjectFromUncompressedAssetBundle( bundleName, m_PuzzleData.m_PuzzleTexture.name );		
-				puzzleTexture = l_Texture as Texture;
+				puzzleTexture = AssetDownloader.Instance.ImportObjectFromUncompressedAssetBundle( bundleName, m_PuzzleData.m_PuzzleTexture.name ) as Texture;
 			} else {
 				puzzleTexture = Resources.Load(m_PuzzleData.m_PuzzleTexturePath) as Texture;
 			}

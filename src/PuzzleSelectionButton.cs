@@ -14,7 +14,7 @@ public class PuzzleSelectionButton : ActionUIButton
 	private const float WAIT_FOR_STAR = 3f;
 	private const string MUSIC_PATH = "Audio/Music/Music_RoomsTheme";
 
-	private GameObject PuzzleCompleteSounds;
+	private GameObject m_PuzzleCompletionSounds;
 
 	/*puzzle completion prompt*/
 	public ParticleSystem m_CompletionSparkle;
@@ -26,11 +26,11 @@ public class PuzzleSelectionButton : ActionUIButton
 	private const float STAR_ANIM_TIME = 2f;
 	private Vector3 m_StarStartPosition;
 	private Vector3 m_StarStartScale;
-	private bool _startAnimationEnded;
+	private bool m_StarAnimationEnded;
 
 	/*star hiding overlay animation*/
 	private float m_HidingWaitTime = 1;
-	private const float HIDING_PIECE_TIME = 0.5f;
+	private const float HIDING_OVERLAY_TIME = 0.5f;
 	private float m_HidingStartTime;
 	private Color m_HidingEndColor;
 	private bool m_HidingOverlay;
@@ -73,7 +73,7 @@ public class PuzzleSelectionButton : ActionUIButton
 		
 		LocalizationManager.Instance.InitWithSavedLanguage();
 
-		PuzzleCompleteSounds = GameObject.Find("PuzzleCompletionSounds");
+		m_PuzzleCompletionSounds = GameObject.Find("PuzzleCompletionSounds");
 
 		base.Awake();
 
@@ -179,7 +179,7 @@ public class PuzzleSelectionButton : ActionUIButton
 			m_CompletionStarSparkle.enableEmission = false;
 			renderer.enabled = false;
 			
-			_startAnimationEnded = true;
+			m_StarAnimationEnded = true;
 			
 			UpdateStarAnim();
 		}
@@ -202,22 +202,22 @@ public class PuzzleSelectionButton : ActionUIButton
 	
 	void UpdateStarAnim()
 	{
-		if (SaveManager.Instance.IsPuzzleCompleted(m_PuzzleIndex) && _startAnimationEnded){
+		if (SaveManager.Instance.IsPuzzleCompleted(m_PuzzleIndex) && m_StarAnimationEnded){
 			Hover(null);
 		}
 	}
 	
 	void PlaySoundFirstCompletion()
 	{
-		if (PuzzleCompleteSounds != null)
-			PuzzleCompleteSounds.GetComponent<PuzzleCompletionSounds>().PlayLocalizedSound(true, WAIT_FOR_STAR);
+		if (m_PuzzleCompletionSounds != null)
+			m_PuzzleCompletionSounds.GetComponent<PuzzleCompletionSounds>().PlayLocalizedSound(true, WAIT_FOR_STAR);
 
 	}
 	
 	void PlaySoundNextCompletion()
 	{
-		if (PuzzleCompleteSounds != null)
-			PuzzleCompleteSounds.GetComponent<PuzzleCompletionSounds>().PlayLocalizedSound(false, WAIT_FOR_STAR);
+		if (m_PuzzleCompletionSounds != null)
+			m_PuzzleCompletionSounds.GetComponent<PuzzleCompletionSounds>().PlayLocalizedSound(false, WAIT_FOR_STAR);
 
 	}
 
@@ -249,10 +249,10 @@ public class PuzzleSelectionButton : ActionUIButton
 	{
 		yield return new WaitForSeconds(waitTime);
 		
-		AudioClip m_RoomsMusicTheme = Resources.Load(MUSIC_PATH) as AudioClip;
-		if (m_RoomsMusicTheme != null)
+		AudioClip roomsMusicTheme = Resources.Load(MUSIC_PATH) as AudioClip;
+		if (roomsMusicTheme != null)
 		{
-			AudioManager.Instance.PlayMusic(m_RoomsMusicTheme);
+			AudioManager.Instance.PlayMusic(roomsMusicTheme);
 		}
 	}
 	
@@ -281,7 +281,7 @@ public class PuzzleSelectionButton : ActionUIButton
 	/// </summary>
 	public virtual void StarCompleted(GameObject target)
 	{
-		_startAnimationEnded = true;
+		m_StarAnimationEnded = true;
 		
 		m_CompletionStarSparkle.enableEmission = false;
 
@@ -311,8 +311,8 @@ public class PuzzleSelectionButton : ActionUIButton
 			{
 				AudioManager.Instance.PlaySFX(threestarclip);
 
-				if (PuzzleCompleteSounds != null)
-					PuzzleCompleteSounds.GetComponent<PuzzleCompletionSounds>().PlayLocalizedPuzzleComplete(3.5f);
+				if (m_PuzzleCompletionSounds != null)
+					m_PuzzleCompletionSounds.GetComponent<PuzzleCompletionSounds>().PlayLocalizedPuzzleComplete(3.5f);
 				else
 					Debug.LogError("PuzzleCompletionSounds not found");
 				
@@ -337,21 +337,21 @@ public class PuzzleSelectionButton : ActionUIButton
 
 			SaveManager.Instance.JustCompletedARoom = true;
 
-			GameObject ObjectToTest;
+			GameObject promptHolder;
 			// Room 0's button sits one level closer to the object holding the InactivityPrompt
 			// than in other rooms.
 			if (m_RoomIndex == 0)
-				ObjectToTest = transform.gameObject.transform.parent.gameObject;
+				promptHolder = transform.gameObject.transform.parent.gameObject;
 			else
-				ObjectToTest = transform.gameObject.transform.parent.parent.gameObject;
+				promptHolder = transform.gameObject.transform.parent.parent.gameObject;
 			
-			if (ObjectToTest != null)
+			if (promptHolder != null)
 			{
 				//Didnt find a better way of getting to the other game object...
-				InactivityPrompt Roomprompt = ObjectToTest.GetComponent<InactivityPrompt>();
-				if (Roomprompt != null)
+				InactivityPrompt roomPrompt = promptHolder.GetComponent<InactivityPrompt>();
+				if (roomPrompt != null)
 				{
-					Roomprompt.StopPrompt();
+					roomPrompt.StopPrompt();
 				}
 				else
 				{
@@ -436,11 +436,11 @@ public class PuzzleSelectionButton : ActionUIButton
 					m_HidingStartTime = Time.time;
 				}
 				
-				if (Time.time - m_HidingStartTime < HIDING_PIECE_TIME)
+				if (Time.time - m_HidingStartTime < HIDING_OVERLAY_TIME)
 				{
 					// Fades the button from white to transparent over 0.5 s, then hides its
 					// renderer.
-					GetComponent<tk2dSprite>().color = Color.Lerp(Color.white, m_HidingEndColor, (Time.time - m_HidingStartTime) / HIDING_PIECE_TIME);
+					GetComponent<tk2dSprite>().color = Color.Lerp(Color.white, m_HidingEndColor, (Time.time - m_HidingStartTime) / HIDING_OVERLAY_TIME);
 				} 
 				else 
 				{
@@ -513,8 +513,8 @@ public class PuzzleSelectionButton : ActionUIButton
 			if (m_HintFadeOut)
 			{
 				float alpha = 1 - m_HintAlphaFade * easedTime;
-				Color k = GetComponent<tk2dSprite>().color;
-				GetComponent<tk2dSprite>().color = new Color( k.r, k.g, k.b, alpha);
+				Color spriteColor = GetComponent<tk2dSprite>().color;
+				GetComponent<tk2dSprite>().color = new Color( spriteColor.r, spriteColor.g, spriteColor.b, alpha);
 				
 				if (easedTime >= 1)
 				{
@@ -527,8 +527,8 @@ public class PuzzleSelectionButton : ActionUIButton
 			else
 			{
 				float alpha = 1 - m_HintAlphaFade + m_HintAlphaFade *easedTime;
-				Color k = GetComponent<tk2dSprite>().color;
-				GetComponent<tk2dSprite>().color = new Color( k.r, k.g, k.b, alpha);
+				Color spriteColor = GetComponent<tk2dSprite>().color;
+				GetComponent<tk2dSprite>().color = new Color( spriteColor.r, spriteColor.g, spriteColor.b, alpha);
 				
 				if (easedTime >= 1)
 				{

@@ -91,13 +91,13 @@ public class TappablePuzzleItem : UIButton
 			// Every sibling item loses sparkles and collider until this one's animation finishes,
 			// so only one name shows at a time.
 			TappablePuzzleItem[] tappables = transform.parent.GetComponentsInChildren<TappablePuzzleItem>();
-			foreach(TappablePuzzleItem go in tappables)
+			foreach(TappablePuzzleItem tappable in tappables)
 			{
-				go.EnableTappableSparkles(false);
-				go.collider.enabled = false;
+				tappable.EnableTappableSparkles(false);
+				tappable.collider.enabled = false;
 			}
 			
-			StartCoroutine(DeplaceScaleTextCoroutine());
+			StartCoroutine(MoveAndScaleTextCoroutine());
             if (m_ButtonFireSFXLocalized != null)
             {
                 AudioManager.Instance.StopUISFX();
@@ -162,7 +162,7 @@ public class TappablePuzzleItem : UIButton
 	#region Coroutine
 	private bool _isRunnning;
 
-	private IEnumerator DeplaceScaleTextCoroutine()
+	private IEnumerator MoveAndScaleTextCoroutine()
 	{
 		_isRunnning = true;
 		float startTime = Time.time;
@@ -192,10 +192,10 @@ public class TappablePuzzleItem : UIButton
 		
 		// Fading starts only after the move and scale finish, so a tap lasts about twice
 		// _timeAnim, four seconds by default.
-		StartCoroutine(DissmisTextCoroutine());
+		StartCoroutine(FadeOutTextCoroutine());
 	}
 
-	private IEnumerator DissmisTextCoroutine()
+	private IEnumerator FadeOutTextCoroutine()
 	{
 		float startTime = Time.time;
 		float ratio = 0;
@@ -218,8 +218,7 @@ public class TappablePuzzleItem : UIButton
 				// fade.
 				nameTextMesh.renderer.material.color = new Color(nameTextMesh.renderer.material.color.r, nameTextMesh.renderer.material.color.g, nameTextMesh.renderer.material.color.b, alpha);
 			}
-			TextMesh[] textMeshByChildrens = Name.GetComponentsInChildren<TextMesh>();
-			foreach (TextMesh child in textMeshByChildrens) 
+			foreach (TextMesh child in Name.GetComponentsInChildren<TextMesh>()) 
 			{
 				child.renderer.material.color = new Color(child.renderer.material.color.r, child.renderer.material.color.g, child.renderer.material.color.b, alpha);
 			}
@@ -231,10 +230,10 @@ public class TappablePuzzleItem : UIButton
 		// from the original layout.
 		DisplayText(false);
 		TappablePuzzleItem[] tappables = transform.parent.GetComponentsInChildren<TappablePuzzleItem>();
-		foreach(TappablePuzzleItem go in tappables)
+		foreach(TappablePuzzleItem tappable in tappables)
 		{
-			go.EnableTappableSparkles(true);
-			go.collider.enabled = true;
+			tappable.EnableTappableSparkles(true);
+			tappable.collider.enabled = true;
 		}
 
 		_isRunnning = false;
