@@ -30,7 +30,7 @@ public class LoadingBar : MonoBehaviour
 		UpdateShader("_PositionTop", percentage);
 	}
 	
-	private void UpdateShader(string position, float percentage)
+	private void UpdateShader(string propertyName, float percentage)
 	{
 		// The bar never goes backwards: lower values than the last one are ignored.
 		if (percentage >= LastPercentage)
@@ -44,7 +44,7 @@ public class LoadingBar : MonoBehaviour
 			int lPecentageRounded = (int) Mathf.Ceil(percentage);
 			Pecentage.text = lPecentageRounded.ToString() + "%";
 			
-			renderer.material.SetFloat(position, lValue);
+			renderer.material.SetFloat(propertyName, lValue);
 			
 			LastPercentage = percentage;
 		}

@@ -56,8 +56,7 @@ public class MelvaRioSectionContainer : MonoBehaviour
 			// The center is turned into local space, but the size stays in world units, so it is
 			// exact only for an unscaled, unrotated transform; with no renderers it gives a zero
 			// size.
-			Vector3 wolrdcenter = transform.InverseTransformPoint(Vector3.Lerp(min, max, 0.5f));
-			thisBoxCollider.center = wolrdcenter;
+			thisBoxCollider.center = transform.InverseTransformPoint(Vector3.Lerp(min, max, 0.5f));
 			thisBoxCollider.size = max-min;
 		}
 	}

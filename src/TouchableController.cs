@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TouchableController : BaseTouchComponent, ITouchHandler
 {
-	protected ITouchable m_DraggableObj = null;
+	protected ITouchable m_Touchable = null;
 	
 	public enum TouchableComponentState
 	{
@@ -22,12 +22,12 @@ public class TouchableController : BaseTouchComponent, ITouchHandler
 	{
 		if( !( owner is ITouchable ) )
 		{
-			// Throws when the owner does not implement ITouchable, so m_DraggableObj is never null
+			// Throws when the owner does not implement ITouchable, so m_Touchable is never null
 			// afterwards.
 			throw new UnityException ("GameObject must implement a TouchableInterface to use a TouchableController.");
 		}
 		
-		m_DraggableObj = owner as ITouchable;
+		m_Touchable = owner as ITouchable;
 		
 		// Swallowing touches keeps handlers further down from receiving this touch.
 		m_TouchHandler.m_swallowsTouches = true;
@@ -36,14 +36,14 @@ public class TouchableController : BaseTouchComponent, ITouchHandler
 	
 	~TouchableController ()
 	{
-		m_DraggableObj = null;
+		m_Touchable = null;
 	}
 
 	public bool FingerBegin( TouchEvent evt )
 	{
 		m_TouchComponentState = TouchableController.TouchableComponentState.TouchBegan;
 		
-		if( m_DraggableObj.OnTouchBegan( evt ) )
+		if( m_Touchable.OnTouchBegan( evt ) )
 		{
 			return true;
 		}
@@ -57,20 +57,20 @@ public class TouchableController : BaseTouchComponent, ITouchHandler
 	public void FingerMove( TouchEvent evt )
 	{
 		m_TouchComponentState = TouchableController.TouchableComponentState.TouchMoved;
-		m_DraggableObj.OnTouchMoved( evt );
+		m_Touchable.OnTouchMoved( evt );
 	}
 
 	public void FingerEnd( TouchEvent evt )
 	{
 		m_TouchComponentState = TouchableController.TouchableComponentState.TouchEnded;
-		m_DraggableObj.OnTouchEnded( evt );
+		m_Touchable.OnTouchEnded( evt );
 	}
 
 	public void FingerCancel( TouchEvent evt )
 	{
 		m_TouchComponentState = TouchableController.TouchableComponentState.TouchCancel;
 		// A cancelled touch reaches the owner as an ended touch; only the recorded state differs.
-		m_DraggableObj.OnTouchEnded( evt );
+		m_Touchable.OnTouchEnded( evt );
 	}
 	
 	GameObject ITouchHandler.Owner

@@ -88,10 +88,9 @@ public class UITextField : SubjectObserver
 	
 	private void PositionCursor()
 	{
-		float textWidth = m_TextMesh.renderer.bounds.extents.x;
+		float textHalfWidth = m_TextMesh.renderer.bounds.extents.x;
 		Vector3 localPosition = m_TextMesh.transform.localPosition;		
-		Vector3 cursorLocalPos = new Vector3(textWidth + m_CursorXOffset, 0, 0) + localPosition;
-		m_Cursor.transform.localPosition = cursorLocalPos;	
+		m_Cursor.transform.localPosition = new Vector3(textHalfWidth + m_CursorXOffset, 0, 0) + localPosition;	
 	}
 	
 	private void OnGUI()
