@@ -18,11 +18,11 @@ public static class Scenes
 	static readonly (string scene, string action, string button, int id, string pack, string nextPack)[] Rooms =
 	{
 		("RalvezaRoom", "RALVEZA_PUZZLE_ROOM", "RalvezaButton", 0, "", "RosiePack"),
-		("RosieRoom", "ROSIE_PUZZLE_ROOM", "RosieButton", 1, "RosiePack", "MomDadPack"),
-		("ParentsRoom", "PARENTS_PUZZLE_ROOM", "ParentsButton", 2, "MomDadPack", "BathroomPack"),
-		("BathroomRoom", "BATHROOM_PUZZLE_ROOM", "BathroomButton", 5, "BathroomPack", "KitchenPack"),
-		("KitchenRoom", "KITCHEN_PUZZLE_ROOM", "KitchenButton", 3, "KitchenPack", "LivingRoomPack"),
-		("LivingRoom", "LIVINGROOM_PUZZLE_ROOM", "LivingRoomButton", 4, "LivingRoomPack", "MomDadPack"),
+		("RosieRoom", "ROSIE_PUZZLE_ROOM", "RosieButton", (int)HouseMenuController.ButtonIDs.BtnRosiesRoom, "RosiePack", "MomDadPack"),
+		("ParentsRoom", "PARENTS_PUZZLE_ROOM", "ParentsButton", (int)HouseMenuController.ButtonIDs.BtnParentsRoom, "MomDadPack", "BathroomPack"),
+		("BathroomRoom", "BATHROOM_PUZZLE_ROOM", "BathroomButton", (int)HouseMenuController.ButtonIDs.BtnBathroom, "BathroomPack", "KitchenPack"),
+		("KitchenRoom", "KITCHEN_PUZZLE_ROOM", "KitchenButton", (int)HouseMenuController.ButtonIDs.BtnKitchen, "KitchenPack", "LivingRoomPack"),
+		("LivingRoom", "LIVINGROOM_PUZZLE_ROOM", "LivingRoomButton", (int)HouseMenuController.ButtonIDs.BtnLivingRoom, "LivingRoomPack", "MomDadPack"),
 	};
 
 	/// <summary>Room 0 holds four puzzles, the others three (PuzzleSelectionButton).</summary>
